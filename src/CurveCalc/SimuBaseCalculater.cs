@@ -1,10 +1,7 @@
 using Elnotra.Model;
-using Elnotra.Model.Pump;
-using Elnotra.Unit;
 using MathNet.Numerics;
 using MathNet.Numerics.Distributions;
 using MathNet.Numerics.LinearAlgebra.Double;
-using MathNet.Numerics.LinearAlgebra.Generic;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -286,7 +283,7 @@ namespace Elnotra.Common
                                 if (crosiDesign1) return originValue;
                             }
                         }
-                        if (missCurveSelMethod == eSimuCurveMissSelMethod.近线优先)
+                        if (missCurveSelMethod == eSimuCurveMissSelMethod.就近选择)
                         {
                             if (Math.Abs(len - maxLen2) > Math.Abs(len - maxLen))
                             {
@@ -314,7 +311,7 @@ namespace Elnotra.Common
                                 if (crosiDesign1) return subSimuCuveList[i - 1].CurvePara;
                             }
                         }
-                        if (missCurveSelMethod == eSimuCurveMissSelMethod.近线优先)
+                        if (missCurveSelMethod == eSimuCurveMissSelMethod.就近选择)
                         {
                             if (Math.Abs(len - maxLen2) > Math.Abs(len - curveLen))
                             {
@@ -1915,7 +1912,7 @@ namespace Elnotra.Common
         }
         public static FeatPoint GetSectPointParabola(List<FeatPoint> CurvePoints, FeatPoint simularPoint)
         {
-            return ParabolaCurveHelper_H.GetSectPoint(CurvePoints, simularPoint);
+            return ParabolaCurveHelper_H.GetSectPoint(CurvePoints, simularPoint, 0);
         }
         public static FeatPoint GetSectPointParabola(CurveExpress CurveExpress, FeatPoint simularPoint)
         {
@@ -2074,7 +2071,7 @@ namespace Elnotra.Common
                 {
                     return curveExpress.DefinePoints.First();
                 }
-                return new FeatPoint(0, FitCurveHelper.GetFitPointY(curveExpress, 0));
+                return new FeatPoint(0, FitCurveHelper.GetFitPointY(curveExpress, 0.0));
             }
             if (simularPoint.Y < 0.1)
             {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Elnotra.Common;
-using Elnotra.Model.Pump;
 
 namespace Elnotra.Model
 {

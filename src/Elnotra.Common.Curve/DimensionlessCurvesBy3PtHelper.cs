@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Elnotra.Model;
-using Elnotra.Model.Pump;
 
 namespace Elnotra.Common
 {

@@ -448,7 +448,7 @@ namespace Elnotra.Common
         /// <param name="express"></param>
         /// <param name="point_number"></param>
         /// <returns></returns>
-        public static FeatPointList GetFitPoints(CurveExpress express, int point_number)
+        public static FeatPointList GetFitPoints(CurveExpress express, int point_number = 12)
         {
             if (express == null) return null;
             if (express.CurvePow <= 0 || express.CurveFitType == eCurveFitType.ThroughPoint)

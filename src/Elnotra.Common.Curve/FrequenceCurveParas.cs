@@ -4,13 +4,8 @@ using System.Drawing.Drawing2D;
 using System.Linq;
 using System.Runtime.Serialization;
 using Elnotra.Common;
-using Elnotra.Globe;
 using MathNet.Numerics.LinearAlgebra.Double;
-using MathNet.Numerics.LinearAlgebra.Generic;
 using MathNet.Numerics.LinearAlgebra.Double.Factorization;
-using MathNet.Numerics.LinearAlgebra.Generic.Solvers;
-using MathNet.Numerics.LinearAlgebra.Generic.Factorization;
-using Elnotra.Unit;
 
 namespace Elnotra.Model
 {

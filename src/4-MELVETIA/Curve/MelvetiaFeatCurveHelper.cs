@@ -804,7 +804,7 @@ namespace Elnotra.Common
 
         public static List<FeatPoint> toStdUnit(UnitQ unitQ, UnitH unitH, List<FeatPoint> points)
         {
-            if (unitH == UnitH.m && unitQ == UnitQ.M3H)
+            if (unitH == UnitH.M && unitQ == UnitQ.M3H)
                 return points;
             if (points == null)
                 return null;

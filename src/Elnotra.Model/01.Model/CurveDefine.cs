@@ -107,6 +107,11 @@ namespace Elnotra.Model
         /// 用相似换算
         /// </summary>
         相似换算 = 3,
+
+        /// <summary>
+        /// 不计算
+        /// </summary>
+        无 = 4,
     }
 
     /// <summary>
@@ -275,7 +280,12 @@ namespace Elnotra.Model
         /// <summary>
         /// 必须严格过
         /// </summary>
-        必须严格过 = 1
+        必须严格过 = 1,
+
+        /// <summary>
+        /// 使用工况点交叉方式确定所在曲线
+        /// </summary>
+        使用工况点交叉方式确定所在曲线 = 2
     }
 
     /// <summary>
@@ -361,5 +371,72 @@ namespace Elnotra.Model
         Through = 0,
         /// <summary>拟合曲线绘制</summary>
         Fit = 1
+    }
+
+    /// <summary>
+    /// 文字对齐的参考点
+    /// </summary>
+    public enum eTextAligment
+    {
+        RightTop = 0
+    }
+
+    /// <summary>
+    /// 设计点的显示方式
+    /// </summary>
+    public enum eDesignPointDispType
+    {
+        /// <summary>流量点</summary>
+        FlowPoint = 0
+    }
+
+    /// <summary>
+    /// 选型计算方法
+    /// </summary>
+    public enum eXlxpCalcMethod
+    {
+    }
+
+    /// <summary>
+    /// 流量单位
+    /// </summary>
+    public enum UnitQ
+    {
+        /// <summary>m3/h</summary>
+        M3H = 0,
+        /// <summary>L/s</summary>
+        LS = 1,
+        /// <summary>m3/s</summary>
+        M3_S = 2
+    }
+
+    /// <summary>
+    /// 扬程单位
+    /// </summary>
+    public enum UnitH
+    {
+        /// <summary>m</summary>
+        M = 0,
+        /// <summary>MPa</summary>
+        MPa = 1
+    }
+
+    /// <summary>
+    /// 压力单位
+    /// </summary>
+    public enum UnitP
+    {
+        MPa = 0
+    }
+
+    /// <summary>
+    /// 粘度换算方法
+    /// </summary>
+    public enum eViscosityCorrectMethod
+    {
+        /// <summary>SH/T 3014-2010</summary>
+        SH3014 = 0,
+        /// <summary>HI/ANSI 9.6.7</summary>
+        ANSI_967_83 = 1
     }
 }

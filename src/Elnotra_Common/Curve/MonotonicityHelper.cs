@@ -1,6 +1,5 @@
 using alglib;
 using Elnotra.Model;
-using Elnotra.Unit;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using alglib;
 using Elnotra.Model;
-using Elnotra.Unit;
 
 namespace Elnotra.Common
 {
@@ -250,7 +249,7 @@ namespace Elnotra.Common
                 double y = spline1d.spline1dcalc(curve, p);
                 lst.Add(new FeatPoint(p, y));
             }
-            lst.Sort(new FeatPoint.Comparer(FeatPoint.eSortType.X_Up));
+            lst.Sort(new FeatPoint.Comparer(FeatPoint.eSortType.X));
             return new FeatPointList(lst);
         }
 

@@ -5,7 +5,6 @@ using System.Text;
 using System.Runtime.Serialization;
 using System.Drawing;
 using Elnotra.Common;
-using Elnotra.Model.Pump;
 
 namespace Elnotra.Model
 {
@@ -960,7 +959,7 @@ namespace Elnotra.Model
         /// <returns></returns>
         public static CurveExpress toM3H(UnitQ unitQ, CurveExpress curvePara)
         {
-            if (curvePara == null || unitQ == UnitQ.m3h) return curvePara;
+            if (curvePara == null || unitQ == UnitQ.M3H) return curvePara;
 
             List<FeatPoint> points = new List<FeatPoint>();
             FeatPointList FitPoints = curvePara.ToPoints(15);
@@ -988,7 +987,7 @@ namespace Elnotra.Model
         /// <returns></returns>
         public static CurveExpress toLS(UnitQ unitQ, CurveExpress curvePara)
         {
-            if (curvePara == null || unitQ == UnitQ.Ls) return curvePara;
+            if (curvePara == null || unitQ == UnitQ.LS) return curvePara;
 
             List<FeatPoint> points = new List<FeatPoint>();
             FeatPointList FitPoints = curvePara.ToPoints(15);

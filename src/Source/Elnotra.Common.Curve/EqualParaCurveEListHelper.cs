@@ -3,7 +3,6 @@ using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
 using Elnotra.Model;
-using Elnotra.Model.Pump;
 using Elnotra.Common;
 
 namespace Elnotra.Common

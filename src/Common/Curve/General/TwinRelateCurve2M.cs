@@ -203,7 +203,7 @@ namespace Elnotra.Common
                 features.Add(new FeatPoint(x , y));
             }
 
-            features.Sort(new FeatPoint.Comparer(FeatPoint.eSortType.XAscending));
+            features.Sort(new FeatPoint.Comparer(FeatPoint.eSortType.X));
 
 
             return new FeatPointList(features);

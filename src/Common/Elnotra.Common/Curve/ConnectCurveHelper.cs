@@ -323,7 +323,7 @@ namespace Elnotra.Common
                 }
             }
 
-            FeatPoint.Comparer comparerX = new FeatPoint.Comparer(FeatPoint.eSortType.XIncrease);
+            FeatPoint.Comparer comparerX = new FeatPoint.Comparer(FeatPoint.eSortType.X);
             pointsQH.Sort(comparerX);
             if (pointsQE != null && pointsQE.Count() > 2)
             {
@@ -397,7 +397,7 @@ namespace Elnotra.Common
                 }
                 xTemp += step;
             }
-            FeatPoint.Comparer comparerX = new FeatPoint.Comparer(FeatPoint.eSortType.XIncrease);
+            FeatPoint.Comparer comparerX = new FeatPoint.Comparer(FeatPoint.eSortType.X);
             pointsQH.Sort(comparerX);
             if (pointsQE != null && pointsQE.Count() > 2)
             {

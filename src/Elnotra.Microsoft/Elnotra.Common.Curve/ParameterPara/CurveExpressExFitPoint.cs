@@ -8,7 +8,6 @@ using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using Elnotra.Model;
 using Elnotra.Common;
-using Elnotra.Common.Coordinate;
 
 #endregion
 

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Linq.Expressions;
-using Elnotra.Common.Coordinate;
 
 #endregion
 

@@ -9,7 +9,6 @@ using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using Elnotra.Model;
 using Elnotra.Common;
-using Elnotra.Common.Coordinate;
 
 #endregion
 

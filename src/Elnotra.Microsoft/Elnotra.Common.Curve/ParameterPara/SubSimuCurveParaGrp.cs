@@ -8,8 +8,6 @@ using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using Elnotra.Model;
 using Elnotra.Common;
-using Elnotra.Common.Coordinate;
-using Elnotra.Unit.Pump;
 
 #endregion
 
@@ -605,13 +603,13 @@ namespace Elnotra.Model
         public static SubSimuCurveParaGrp toM3H(UnitQ unitQ, SubSimuCurveParaGrp grp)
         {
 
-            if (unitQ == UnitQ.M3HR)
+            if (unitQ == UnitQ.M3H)
             {
                 return grp;
             }
 
 
-            if (grp == null || unitQ == UnitQ.M3HR)
+            if (grp == null || unitQ == UnitQ.M3H)
             {
 
                 return grp;
@@ -655,7 +653,7 @@ namespace Elnotra.Model
                 return grp;
             }
 
-            if (grp == null || unitQ == UnitQ.M3HR)//无效
+            if (grp == null || unitQ == UnitQ.M3H)//无效
             {
 
                 return grp;

@@ -7,8 +7,6 @@ using System.Runtime.Serialization.Formatters.Binary;
 using Elnotra.Model;
 using Elnotra.Common;
 using System.Linq.Expressions;
-using Elnotra.Common.Coordinate;
-using Elnotra.Unit.Pump;
 
 #endregion
 

@@ -75,7 +75,7 @@ namespace Elnotra.Common
             {
                 return theSimuCutStdCalcer;
             }
-            if (calculateType == eSimuCalcMethod.StdSpeed)
+            if (calculateType == eSimuCalcMethod.StdSpeed1)
             {
                 return theSimuSpeedStdCalcer;
             }

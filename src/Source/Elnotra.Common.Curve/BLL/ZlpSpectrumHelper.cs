@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Elnotra.Model;
-using Elnotra.Unit;
 
 namespace Elnotra.Common
 {

@@ -1,7 +1,6 @@
 namespace Elnotra.Model
 {
     using Elnotra.Common;
-    using Elnotra.Unit;
     using System;
     using System.Collections.Generic;
     using System.Linq;
@@ -349,7 +348,7 @@ namespace Elnotra.Model
 
         public static CombineCurve toM3H(UnitQ unit, CombineCurve curvePara)
         {
-            if (unit == UnitQ.m3h)
+            if (unit == UnitQ.M3H)
             {
                 return curvePara;
             }
@@ -373,7 +372,7 @@ namespace Elnotra.Model
 
         public static CombineCurve toLS(UnitQ unit, CombineCurve curvePara)
         {
-            if (unit == UnitQ.l_s)
+            if (unit == UnitQ.LS)
             {
                 return curvePara;
             }

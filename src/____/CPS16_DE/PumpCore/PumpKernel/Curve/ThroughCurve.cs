@@ -1,7 +1,6 @@
 namespace Elnotra.Model
 {
     using Elnotra.Common;
-    using Elnotra.Unit;
     using System;
     using System.Collections.Generic;
     using System.Linq;
