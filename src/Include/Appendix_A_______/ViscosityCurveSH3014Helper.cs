@@ -187,7 +187,7 @@ namespace Elnotra.Common
             FitCurveHelper fitCurveQE = new FitCurveHelper(WaterCurveGrp.CurveExpressQE);
 
             visCorCoeff = ViscosityHelper_Water2NianDu.GetCoefficient(
-                eViscosityCorrectMethod.SH_T_3014_2010,
+                eViscosityCorrectMethod.SH3014,
                 Q, H, Viscosity, Density, Speed);
 
             double nQMax = WaterCurveGrp.CurveExpressQH.RangeMax;

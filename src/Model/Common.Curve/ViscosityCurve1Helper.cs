@@ -188,7 +188,7 @@ namespace Elnotra.Common
                 }
             }
 
-            FeatPoint.Comparer compare = new FeatPoint.Comparer(FeatPoint.eSortType.XSort);
+            FeatPoint.Comparer compare = new FeatPoint.Comparer(FeatPoint.eSortType.X);
             QH.Sort(compare);
             QE.Sort(compare);
             QP.Sort(compare);
@@ -281,7 +281,7 @@ namespace Elnotra.Common
                 }
             }
 
-            FeatPoint.Comparer compare = new FeatPoint.Comparer(FeatPoint.eSortType.XSort);
+            FeatPoint.Comparer compare = new FeatPoint.Comparer(FeatPoint.eSortType.X);
             QH.Sort(compare);
             QE.Sort(compare);
             QP.Sort(compare);

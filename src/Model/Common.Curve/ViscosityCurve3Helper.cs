@@ -163,7 +163,7 @@ namespace Elnotra.Common
             QP = QP.Distinct(new FeatPoint.EqualComparer(ratedQ / 100, FeatPoint.eCompareType.X)).ToList();
 
 
-            FeatPoint.Comparer compare = new FeatPoint.Comparer(FeatPoint.eSortType.XSort);
+            FeatPoint.Comparer compare = new FeatPoint.Comparer(FeatPoint.eSortType.X);
             QH.Sort(compare);
             QE.Sort(compare);
             QP.Sort(compare);

@@ -189,7 +189,7 @@ namespace Elnotra.Common
                 }
 
                 //--------按流量由低到高排序一次        
-                FeatPoint.Comparer comparer = new FeatPoint.Comparer(FeatPoint.eSortType.ByXValue);
+                FeatPoint.Comparer comparer = new FeatPoint.Comparer(FeatPoint.eSortType.X);
                 tmpQH.Sort(comparer);
                 tmpQE.Sort(comparer);
                 tmpQP.Sort(comparer);
@@ -367,7 +367,7 @@ namespace Elnotra.Common
 
 
             //-[原来数据重新排序][Q H]
-            FeatPoint.Comparer comparer = new FeatPoint.Comparer(FeatPoint.eSortType.ByXValue);
+            FeatPoint.Comparer comparer = new FeatPoint.Comparer(FeatPoint.eSortType.X);
             tmpQH.Sort(comparer);
             tmpQE.Sort(comparer);
             tmpQP.Sort(comparer);
