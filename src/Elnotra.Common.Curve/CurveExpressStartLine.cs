@@ -579,7 +579,7 @@ namespace Elnotra.Model
             for (int i = 0; i < c; i++)
             {
                 double X = xx * i + this.RangeMin;
-                double Y = FitCurveHelper.GetFitPointY(this, X);
+                double Y = FitCurveHelper.GetFitPointY4Npsh(this, X);
                 FeatPoint p = new FeatPoint
                 {
                     X = X * speed_ratio,

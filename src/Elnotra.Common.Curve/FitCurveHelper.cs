@@ -834,7 +834,7 @@ namespace Elnotra.Common
                 return false;
             }
 
-            FeatPointList fitPointList = GetFitPointsByExtend(points, 50);
+            FeatPointList fitPointList = GetFitPoints(points, 50);
 
             if (fitPointList == null)
             {

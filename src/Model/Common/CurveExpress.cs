@@ -470,6 +470,7 @@ namespace Elnotra.Model
             {
                 DefinePoints = new FeatPointList(points);
                 CurveFitType = eCurveFitType.ThroughPoint;
+                CurvePow = 0;
 
                 if (points != null && points.Count>0)
                 {
