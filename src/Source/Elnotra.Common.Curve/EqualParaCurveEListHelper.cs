@@ -1152,6 +1152,7 @@ namespace Elnotra.Common
                 {
                     ThroughParaCurve throughCur = new ThroughParaCurve();
                     throughCur.IsClosed = false;
+                    throughCur.CurvePara = currentEta;
                     throughCur.PointInfo = largePoints;
                     resultList.Add(throughCur);
                 }
@@ -1163,6 +1164,7 @@ namespace Elnotra.Common
                 {
                     ThroughParaCurve throughCur1 = new ThroughParaCurve();
                     throughCur1.IsClosed = false;
+                    throughCur1.CurvePara = currentEta;
                     throughCur1.PointInfo = largePoints;
                     resultList.Add(throughCur1);
                 }
@@ -1170,6 +1172,7 @@ namespace Elnotra.Common
                 {
                     ThroughParaCurve throughCur2 = new ThroughParaCurve();
                     throughCur2.IsClosed = false;
+                    throughCur2.CurvePara = currentEta;
                     throughCur2.PointInfo = smallPoints;
                     resultList.Add(throughCur2);
                 }

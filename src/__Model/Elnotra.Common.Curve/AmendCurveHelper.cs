@@ -197,21 +197,21 @@ namespace Elnotra.Common
             retPts.Add(minPt);
 
             x = minPt.X + (fixPt.X - minPt.X ) / 3;
-            y = FitCurveHelper.GetFitPointY(originCurve, x) - (d80 + (d80 - d50) / 3);
+            y = FitCurveHelper.GetFitPointY(originCurve, x) - (d50 + (d80 - d50) / 3);
             retPts.Add(new FeatPoint(x, y));
 
             x = minPt.X + (fixPt.X - minPt.X) * 2 / 3;
-            y = FitCurveHelper.GetFitPointY(originCurve, x) - (d80 + (d80 - d50) * 2 / 3);
+            y = FitCurveHelper.GetFitPointY(originCurve, x) - (d50 + (d80 - d50) * 2 / 3);
             retPts.Add(new FeatPoint(x, y));
             
             retPts.Add(fixPt);
 
             x = fixPt.X + (maxPt.X - fixPt.X) / 3;
-            y = FitCurveHelper.GetFitPointY(originCurve, x) - (d100 + (d100 - d80) / 3);
+            y = FitCurveHelper.GetFitPointY(originCurve, x) - (d80 + (d100 - d80) / 3);
             retPts.Add(new FeatPoint(x, y));
 
             x = fixPt.X + (maxPt.X - fixPt.X) * 2 / 3;
-            y = FitCurveHelper.GetFitPointY(originCurve, x) - (d100 + (d100 - d80) * 2 / 3);
+            y = FitCurveHelper.GetFitPointY(originCurve, x) - (d80 + (d100 - d80) * 2 / 3);
             retPts.Add(new FeatPoint(x, y));
 
             retPts.Add(maxPt);
