@@ -159,7 +159,6 @@ namespace Elnotra.Curve.Tests
             List<FeatPoint> pts;
             var qp = calc.GetSimuCurveQP(list[0].CurveExpressQP, 210, list[1].CurveExpressQP, 190, 200, eSimuJudgeMethod.插值计算, out pts);
             Assert.InRange(qp.GetFitPointY(50), list[1].CurveExpressQP.GetFitPointY(50), list[0].CurveExpressQP.GetFitPointY(50));
-            Assert.Same(list[0].CurveExpressQH, list[0].CurveExpressQH);
             Assert.Equal(h190, calc.GetSimuCurveQH(list[0].CurveExpressQH, 210, list[1].CurveExpressQH, 190, 190, eSimuJudgeMethod.插值计算).GetFitPointY(50), 9);
         }
 

@@ -7,6 +7,12 @@ namespace Elnotra.Common
 {
     public class CurveFileHelper
     {
+        static CurveFileHelper()
+        {
+            //文件声明为gb2312编码, 需注册代码页编码
+            System.Text.Encoding.RegisterProvider(System.Text.CodePagesEncodingProvider.Instance);
+        }
+
         /// <summary>
         /// 保存曲线文件
         /// </summary>
@@ -69,9 +75,9 @@ namespace Elnotra.Common
                 listQE.Add(new FeatPoint(pMain.Q, pMain.E));
                 listQP.Add(new FeatPoint(pMain.Q, pMain.P));
             }
-            var listQH1 = FitCurveHelper.GetFitPointsByExtend(listQH, 10d);
-            var listQE1 = FitCurveHelper.GetFitPointsByExtend(listQE, 10d);
-            var listQP1 = FitCurveHelper.GetFitPointsByExtend(listQP, 10d);
+            var listQH1 = FitCurveHelper.GetFitPoints(listQH, 10);
+            var listQE1 = FitCurveHelper.GetFitPoints(listQE, 10);
+            var listQP1 = FitCurveHelper.GetFitPoints(listQP, 10);
 
             XmlDocument xmldoc = new XmlDocument();
             xmldoc.LoadXml("<?xml version=\"1.0\" encoding=\"gb2312\" ?><root></root>");

@@ -416,13 +416,13 @@ namespace Elnotra.Common
                             double maxFitX = interPt.Last().X;
                             if (designPointStdUnit.X < maxFitX + maxFitX * SampleThresholdRatioQ)
                             {
-                                placeAngle = _curveInfoQH[intR].CurvePara;
-                                resultCurves = _curveInfoQH[intR].PointInfo;
-                                if (_curveInfoQH[intR].FitCurvePara == null)
+                                placeAngle = spFit.CurvePara;
+                                resultCurves = spFit.PointInfo;
+                                if (spFit.FitCurvePara == null)
                                 {
                                     break;
                                 }
-                                curveType = _curveInfoQH[intR].FitCurvePara.CurveFitType;
+                                curveType = spFit.FitCurvePara.CurveFitType;
                                 break;
                             }
                         }
