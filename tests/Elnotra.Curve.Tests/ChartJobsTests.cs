@@ -227,10 +227,15 @@ namespace Elnotra.Curve.Tests
             list.Sort(new MelvetiaSpectrumShapeExList.Comparer(MelvetiaSpectrumShapeExList.SortType.Layer));
             Assert.Equal("small", list[0].PumpName);
 
-            var djp = new DjpSpectrumShapeEx { ID = 5, CurveName = "a", TopCurvePoints = new FeatPointList(PumpData.QH()), BottomCurvePoints = new FeatPointList(PumpData.QH().Select(p => new FeatPoint(p.X, p.Y / 2))) };
-            var djpList = new DjpSpectrumShapeExList { djp };
-            Assert.Equal(0, djpList.Clone().IndexOf(5));
-            Assert.Equal(16, djpList.Clone()[0].BottomCurvePoints[2].Y / 1.640625, 0);
+            // 按原始曲线(上边界Y的平均值)排序
+            var high = new DjpSpectrumShapeEx { ID = 5, CurveName = "high", TopCurvePoints = new FeatPointList(PumpData.QH()), BottomCurvePoints = new FeatPointList(PumpData.QP()) };
+            var low = new DjpSpectrumShapeEx { ID = 6, CurveName = "low", TopCurvePoints = new FeatPointList(PumpData.QP()), BottomCurvePoints = new FeatPointList(PumpData.QP()) };
+            var djpList = new DjpSpectrumShapeExList { high, low };
+            var djpClone = djpList.Clone();
+            djpClone[0].TopCurvePoints[0].Y = -1;
+            Assert.Equal(56, high.TopCurvePoints[0].Y);
+            djpList.Sort(new DjpSpectrumShapeExList.Comparer(DjpSpectrumShapeExList.SortType.OriCurve));
+            Assert.Equal(0, djpList.IndexOf(6));
         }
 
         // ---- 任务22: 型谱缩略图 ----

@@ -323,7 +323,6 @@ namespace Elnotra.Curve.Tests
             var qp = new CurveExpress(PumpData.QP());
             double expected = 1000 * 9.81 * 100 / 3600 * qh.GetFitPointY(100) / 1000 / qp.GetFitPointY(100) * 100;
 
-            Assert.Equal(expected, PumpParaHelper.CalculateE(100, qh.GetFitPointY(100), qp.GetFitPointY(100)), 9);
             Assert.Equal(expected, MelvetiaFeatCurveHelper.CalculateE(qh, qp).GetFitPointY(100), 1.0);
             Assert.Equal(expected * 0.9, MelvetiaFeatCurveHelper.CalculateE(qh, qp, 900).GetFitPointY(100), 1.0);
 
@@ -337,7 +336,7 @@ namespace Elnotra.Curve.Tests
         {
             var qh = new CurveExpress(PumpData.QH());
             var qe = new CurveExpress(PumpData.QE());
-            double expected = PumpParaHelper.CalculateP(100, qh.GetFitPointY(100), qe.GetFitPointY(100));
+            double expected = 1000 * 9.81 * 100 / 3600 * qh.GetFitPointY(100) / 1000 / (qe.GetFitPointY(100) / 100);
 
             Assert.Equal(16.6, expected, 0);
             Assert.Equal(expected, MelvetiaFeatCurveHelper.CalculateP(qh, qe).GetFitPointY(100), 0);

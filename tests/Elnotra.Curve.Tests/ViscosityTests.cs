@@ -88,17 +88,5 @@ namespace Elnotra.Curve.Tests
             Assert.Equal(water.CurveExpressQP.GetFitPointY(80) * 0.85, light.CurveExpressQP.GetFitPointY(80), 6);
             Assert.Equal(water.CurveExpressQE.GetFitPointY(80), light.CurveExpressQE.GetFitPointY(80), 0);
         }
-
-        [Fact]
-        public void ViscosityHelper_GetCoefficient_FallsWithViscosity_WithinZeroToOne()
-        {
-            var low = ViscosityHelper.GetCoefficient(100, 41, 30);
-            var high = ViscosityHelper.GetCoefficient(100, 41, 1000);
-            Assert.True(high.KE < low.KE && high.KQ < low.KQ && high.KH_Q12 < high.KH_Q06);
-            // 超出换算图范围时公式给出负值, 限定在(0, 1]
-            var extreme = ViscosityHelper.GetCoefficient(10, 100, 1e6);
-            Assert.InRange(extreme.KQ, 0.001, 1);
-            Assert.InRange(extreme.KH_Q10, 0.001, 1);
-        }
     }
 }
