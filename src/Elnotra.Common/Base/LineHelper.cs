@@ -48,7 +48,7 @@ namespace Elnotra.Common
         /// </summary>
         public static FeatPoint GetExtendPoint(FeatPoint p1, FeatPoint p2, double length)
         {
-            double dis = Distance(p1, p2);
+            double dis = FeatPointList.Distance(p1, p2);
             if (dis <= 0) return new FeatPoint(p2.X, p2.Y);
             return GetInnerPoint(p1, p2, (dis + length) / dis);
         }
@@ -70,10 +70,10 @@ namespace Elnotra.Common
         public static double DistancePointToLine(FeatPoint p0, FeatPoint p1, FeatPoint pt)
         {
             double len2 = (p1.X - p0.X) * (p1.X - p0.X) + (p1.Y - p0.Y) * (p1.Y - p0.Y);
-            if (len2 <= 0) return Distance(p0, pt);
+            if (len2 <= 0) return FeatPointList.Distance(p0, pt);
             double t = ((pt.X - p0.X) * (p1.X - p0.X) + (pt.Y - p0.Y) * (p1.Y - p0.Y)) / len2;
             t = Math.Max(0, Math.Min(1, t));
-            return Distance(GetInnerPoint(p0, p1, t), pt);
+            return FeatPointList.Distance(GetInnerPoint(p0, p1, t), pt);
         }
 
         /// <summary>
@@ -90,13 +90,8 @@ namespace Elnotra.Common
             {
                 min = Math.Min(min, DistancePointToLine(points[points.Count - 1], points[0], pt));
             }
-            if (points.Count == 1) min = Distance(points[0], pt);
+            if (points.Count == 1) min = FeatPointList.Distance(points[0], pt);
             return min;
-        }
-
-        static double Distance(FeatPoint p1, FeatPoint p2)
-        {
-            return Math.Sqrt((p2.X - p1.X) * (p2.X - p1.X) + (p2.Y - p1.Y) * (p2.Y - p1.Y));
         }
     }
 

@@ -175,7 +175,10 @@ namespace Elnotra.Model
             return true;
         }
 
-        static double Distance(FeatPoint p1, FeatPoint p2)
+        /// <summary>
+        /// 两点间距离
+        /// </summary>
+        internal static double Distance(FeatPoint p1, FeatPoint p2)
         {
             return Math.Sqrt((p2.X - p1.X) * (p2.X - p1.X) + (p2.Y - p1.Y) * (p2.Y - p1.Y));
         }
