@@ -769,7 +769,7 @@ namespace Elnotra.Common
                 newPoints.Add(new FeatPoint((minX + express.StartLineX2) / 2d, tageY));
                 newPoints.Add(new FeatPoint(express.StartLineX2, tageY));
 
-                FeatPointList tageFitPointList = GetFitPointsByRange(express, express.StartLineX2, express.RangeMax, pointNumber -1);
+                FeatPointList tageFitPointList = GetFitPointsByRange(express, express.StartLineX2, maxX, pointNumber -1);
                 for (int j = 1; j < tageFitPointList.Count; j++)
                 {
                     FeatPoint currFeatPoint = tageFitPointList[j];
@@ -1459,7 +1459,7 @@ namespace Elnotra.Common
                     return true;
                 }
             }
-            return true;
+            return false;
         }
 
         #endregion

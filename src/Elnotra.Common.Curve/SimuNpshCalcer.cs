@@ -310,7 +310,7 @@ namespace Elnotra.Common
             double dhMax = _maxValue - _minValue;
             double PsRatio = dhS / dhMax;
             double xStart = Math.Max(PointsNPSHmax.First().X, PointsNPSHmin.First().X);
-            double xEnd = PointsNPSHmax.Last().X;
+            double xEnd = PointsNPSHmin.Last().X;
 
             const int DOTNUM = 5;
             double interval = (xEnd - xStart) / DOTNUM;
@@ -329,7 +329,7 @@ namespace Elnotra.Common
                 double y = yMin + (yMax - yMin) * PsRatio;
                 fpsSimuNPSH.Add(new FeatPoint(x, y));
             }
-            fpsSimuNPSH.Add(LineHelper.GetInnerPoint(PointsNPSHmax.Last(), PointsNPSHmin.Last(), PsRatio));
+            fpsSimuNPSH.Add(LineHelper.GetInnerPoint(PointsNPSHmin.Last(), PointsNPSHmax.Last(), PsRatio));
             return fpsSimuNPSH;
 
         }

@@ -88,9 +88,9 @@ namespace Elnotra.Common
                 maxY = (int)(FeatPoints.Select(x => x.Y).Max() + 1);
                 minY = (int)(FeatPoints.Select(x => x.Y).Min() - 1);
             }
-            minX /= 0.95;
+            minX *= 0.95;
             maxX *= 1.05;
-            minY /= 0.95;
+            minY *= 0.95;
             maxY *= 1.05;
             boundary = new Boundary(minX, maxX, minY, maxY);
 

@@ -39,7 +39,7 @@ namespace Elnotra.Curve.Tests
         /// <summary>
         /// C形等效率线 70, 75, 80 (中心 1000 m3/h, 8.5 m)
         /// </summary>
-        static CombineCurveList EtaC()
+        internal static CombineCurveList EtaC()
         {
             var list = new CombineCurveList();
             foreach (var (e, r) in new[] { (70.0, 1.0), (75.0, 0.7), (80.0, 0.4) })
@@ -91,8 +91,8 @@ namespace Elnotra.Curve.Tests
         {
             var loop = EtaC()[0].PointInfo;
             var closed = BezierCurveHelper.CreateCloseCurves(loop.ToArray());
-            Assert.Equal(loop.Count - 1, closed.Count);
-            Assert.Equal(loop.First().X, closed.Last().GetByU(1).X, 6);
+            Assert.Equal(loop.Count, closed.Count);
+            Assert.Equal(loop.First().Y, closed.Last().GetByU(1).Y, 6);
             Assert.Equal(500, BezierCurveHelper.GetMinPointX(loop).X, 0);
 
             var open = BezierCurveHelper.CreateOpenCurves(PumpData.QH().ToArray());
@@ -261,6 +261,11 @@ namespace Elnotra.Curve.Tests
                 Assert.True(IsRed(img.GetPixel(x, y + 3)));
                 Assert.False(SpectrumThumbnailHelper.AddDesignPoint(img, bd, new FeatPoint(500, 40), eDesignPointDispType.FlowPoint));
             }
+            // 下边界留出余量: 谱型最低点在图内
+            var narrow = CutSpectrum();
+            narrow.ChangeMin = 210;
+            SpectrumThumbnailHelper.CreateImage(new CurveExpress(PumpData.QH()), narrow, 230, null, out bd).Dispose();
+            Assert.True(bd.MinY < MelvetiaSpectrumHelper.CreateShape(new CurveExpress(PumpData.QH()), narrow, 230, 5, 4).SimularPoints.Min(p => p.Y));
         }
 
         static bool IsRed(Color c)
@@ -375,6 +380,7 @@ namespace Elnotra.Curve.Tests
             var chart = new MelvetiaFeatChartCurveGroup(group, "230.0mm", "D230");
 
             Assert.Equal("230mm", chart.CurvePara);
+            Assert.Equal("212.05mm", new MelvetiaFeatChartCurveGroup(group, "212.05mm", "D212").CurvePara);
             Assert.Equal(16, chart.FeatCurveQH.CurveInfo.Count);
             Assert.Equal(0, chart.FeatCurveQE.CurveInfo[0].Y, 0.1);
             Assert.True(group.IsEqual(chart.ToCurveGroup()));

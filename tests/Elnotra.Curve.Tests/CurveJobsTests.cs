@@ -65,6 +65,8 @@ namespace Elnotra.Curve.Tests
                 Assert.Equal(p.Y, byPower.GetFitPointY(p.X), 3);
             }
             Assert.InRange(through.GetFitPointY(60), 48, 52.5);
+            Assert.Equal(0, through.GetFitPointY(140));
+            Assert.Equal(125, FitCurveHelper.GetFitPoints(through, 12).Last().X, 9);
             Assert.Equal(6, FitCurveHelper.GetFitPoints(through, 6).Count);
         }
 
@@ -159,6 +161,8 @@ namespace Elnotra.Curve.Tests
             Assert.StartsWith(curve.Index0.ToString("0.00"), curve.GetCurveFunction());
             Assert.Contains("Q^3", text);
             Assert.Contains("\\super", FitCurveHelper.GetCurveFunctionRtf(curve));
+            var negative = Enumerable.Range(0, 7).Select(i => new FeatPoint(50 * i, -1.5 + 10 * i - 1.0 * i * i)).ToList();
+            Assert.StartsWith("-1.50 + 0.2000", new CurveExpress(negative).GetCurveFunction());
 
             using (var image = (Bitmap)CurveExpressConver.ToCurveFuncImage(curve))
             {
@@ -186,6 +190,8 @@ namespace Elnotra.Curve.Tests
             Assert.True(FitCurveHelper.GetMinMaxPointY(qh, out max, out min));
             Assert.InRange(min, 31, 33);
             Assert.InRange(max, 55.5, 56.5);
+            double none;
+            Assert.False(FitCurveHelper.GetInterPointX(qh, 95, out none));
             var best = FitCurveHelper.GetMaxPoint(PumpData.QE());
             Assert.InRange(best.X, 70, 95);
 
@@ -213,6 +219,7 @@ namespace Elnotra.Curve.Tests
             var range = FitCurveHelper.GetFitPointsByRange4Npsh(npsh, 10, 120, 6);
             Assert.Equal(10, range.First().X);
             Assert.Equal(2, range.First().Y);
+            Assert.Equal(120, range.Last().X, 9);
 
             var back = CurveExpressStartLine.ToParameter(npsh.ToDsString());
             Assert.Equal(40, back.StartLineX2);
@@ -277,6 +284,8 @@ namespace Elnotra.Curve.Tests
             var grps = new SubSimuCurveParaGrpList { grp }.From50to60HZ();
             Assert.Equal(grp.CurveExpressQP.GetFitPointY(100) * 1.728, grps[0].CurveExpressQP.GetFitPointY(120), 6);
             Assert.Equal(230, grps[0].CurvePara);
+            var noQE = new SubSimuCurveParaGrp(PumpData.QH(), null, PumpData.QP(), 230, "P1", "D230").SimuBySpeed(r);
+            Assert.Equal(grp.CurveExpressQP.GetFitPointY(100) * r * r * r, noQE.CurveExpressQP.GetFitPointY(50), 6);
         }
 
         // ---- 任务8: 曲线组 ----
@@ -296,6 +305,7 @@ namespace Elnotra.Curve.Tests
             Assert.True(group.IsEqual(back));
             Assert.Equal(group.CurveExpressQP.GetFitPointY(70), back.CurveExpressQP.GetFitPointY(70), 3);
             Assert.False(group.IsEqual(group.SimuBySpeed(0.9)));
+            group.Name = "D230";
             Assert.True(group.Clone().IsEqual(group));
         }
 

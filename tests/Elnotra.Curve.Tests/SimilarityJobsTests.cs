@@ -177,6 +177,9 @@ namespace Elnotra.Curve.Tests
             var cutOff = new SimuNpshCalcer(eSimuCalcNpshMethod.最大汽蚀线切除, 230, 210, 190, 120, 1).GetSimuParas(max, min);
             Assert.Equal(120, cutOff.Last().X, 9);
             Assert.Equal(max[2].Y, cutOff[2].Y, 9);
+            var interp = new SimuNpshCalcer(eSimuCalcNpshMethod.最大最小汽蚀插值法, 230, 220, 190, 120, 1).GetSimuParas(max, min);
+            Assert.Equal(100, interp[interp.Count - 2].X, 9);
+            Assert.Equal(100 + 25 * 0.75, interp.Last().X, 9);
 
             var between = SimularHelper.GetSimuPointNPSH(max, min, 0.5);
             double x = between[2].X;
@@ -302,6 +305,13 @@ namespace Elnotra.Curve.Tests
             Assert.InRange(line.CurvePara, 66, 67.5);
             Assert.InRange(BezierCurveHelper.GetDistance(line.PointInfo, design), 0, 1.5);
             Assert.Equal(-1, EqualParaCurveEListHelper.GetBoudaryCurveIndex(g, g180, lines, null));
+            var flipped = lines.Clone();
+            flipped.ForEach(l => l.PointInfo.Reverse());
+            Assert.Equal(5, EqualParaCurveEListHelper.GetBoudaryCurveIndex(g, g180, flipped, new FeatPoint(107, 39)));
+            // C形线外侧的直线自下而上给出
+            var up = new List<FeatPoint> { new FeatPoint(420, 2), new FeatPoint(410, 5), new FeatPoint(400, 8), new FeatPoint(390, 11), new FeatPoint(380, 14) };
+            var withC = new CombineCurveList { new CombineCurve(65, up, false, 0.5f), ChartJobsTests.EtaC()[0] };
+            Assert.Equal(0, EqualParaCurveEListHelper.GetBoudaryCurveIndex(g, g, withC, new FeatPoint(480, 13)));
 
             CombineCurveList large, middle, small;
             Assert.True(EqualParaCurveEListHelper.DevideCurveShape(lines, out large, out middle, out small));
@@ -330,6 +340,15 @@ namespace Elnotra.Curve.Tests
 
             Assert.True(helper.CalculateSeries(out qh, out qe, out qp));
             Assert.Equal(2 * h, FitCurveHelper.GetInterPointY(qh, 100).Last().Y, 0.1);
+
+            var fast = g.SimuBySpeed(1.2);
+            helper.ClearCurve();
+            helper.AddSinglePumpCurve(fast.CurveExpressQH, fast.CurveExpressQP);
+            helper.AddSinglePumpCurve(fast.CurveExpressQH, fast.CurveExpressQP);
+            Assert.True(helper.CalculateParallel(out qh, out qe, out qp));
+            Assert.Equal(fast.CurveExpressQH.GetFitPointY(0), qh.Max(p => p.Y), 0);
+            Assert.True(helper.CalculateSeries(out qh, out qe, out qp));
+            Assert.Equal(150, qh.Last().X, 6);
 
             var single = new ConnectCurveHelper();
             single.AddSinglePumpCurve(g.CurveExpressQH, g.CurveExpressQP);

@@ -925,7 +925,7 @@ namespace Elnotra.Model
                 {
                     var curves = BezierCurveHelper.CreateOpenCurves(DefinePoints.ToArray());
                     var sectPoints = BezierCurveHelper.GetSectPointsByX(curves, x);
-                    if (sectPoints != null) return sectPoints.Last().Y;
+                    if (sectPoints != null && sectPoints.Count > 0) return sectPoints.Last().Y;
                 }
 
                 var y = DefinePoints.GetInterPointY(x);
@@ -1219,7 +1219,7 @@ namespace Elnotra.Model
         public string GetCurveFunction(string xName = "Q")
         {
             var sb = new StringBuilder();
-            sb.Append(Math.Abs(index0).ToString("0.00"));
+            sb.Append(index0.ToString("0.00"));
             if (index1 > 0) sb.Append(" + "); else sb.Append(" - ");
             sb.Append(Math.Abs(index1).ToString("0.0000"));
             sb.Append(" * ");

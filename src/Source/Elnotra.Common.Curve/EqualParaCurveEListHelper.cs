@@ -920,13 +920,13 @@ namespace Elnotra.Common
             if (isLargeC1)
             {
                 var apexPoints1 = BezierCurveHelper.GetApexPoints(largeCurve, insertPointNumber);//画图要求坐标从左往右
-                if (apexPoints1.First().X > apexPoints1.First().X)
+                if (apexPoints1.First().X > apexPoints1.Last().X)
                 {
                     apexPoints1.Reverse();
                 }
                 var maxIndex = apexPoints1.GetPointIndexOfMinY();
                 var apexPoints2 = BezierCurveHelper.GetApexPoints(smallCurve, insertPointNumber);//画图要求坐标从左往右
-                if (apexPoints2.First().Y < apexPoints2.First().Y)
+                if (apexPoints2.First().Y < apexPoints2.Last().Y)
                 {
                     apexPoints2.Reverse();
                 }
@@ -963,13 +963,13 @@ namespace Elnotra.Common
 
             #region  多个坐标
             var apexPoints33 = BezierCurveHelper.GetApexPoints(largeCurve, insertPointNumber);//画图要求坐标从左往右
-            if (apexPoints33.First().Y < apexPoints33.First().Y)
+            if (apexPoints33.First().Y < apexPoints33.Last().Y)
             {
                 apexPoints33.Reverse();
             }
 
             var apexPoints4 = BezierCurveHelper.GetApexPoints(smallCurve, insertPointNumber);//画图要求坐标从左往右
-            if (apexPoints4.First().Y < apexPoints4.First().Y)
+            if (apexPoints4.First().Y < apexPoints4.Last().Y)
             {
                 apexPoints4.Reverse();
             }

@@ -182,6 +182,7 @@ namespace Elnotra.Common
                 return false;
             }
             double h1, h2;
+            maxH = 100000; minH = 0;
             foreach (Elnotra.Model.CurveExpress point in curvesQH)
             {
                 if (point != null)
@@ -219,6 +220,7 @@ namespace Elnotra.Common
             {
                 return false;
             }
+            maxQ = 100000; minQ = 0;
             foreach (Elnotra.Model.CurveExpress curve in curvesQH)
             {
                 if (curve != null)

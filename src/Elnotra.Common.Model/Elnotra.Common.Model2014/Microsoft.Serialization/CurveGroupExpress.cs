@@ -432,6 +432,7 @@ namespace Elnotra.Model
         {
             MelvetiaCurveGroupExpress curveGroup = new MelvetiaCurveGroupExpress();
             curveGroup.Type = this._type;
+            curveGroup.Name = this._name;
             if (_curveExpressQH != null)
             {
                 curveGroup.CurveExpressQH = this._curveExpressQH.Clone();

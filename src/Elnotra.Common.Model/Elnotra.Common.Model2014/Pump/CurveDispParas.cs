@@ -105,13 +105,13 @@ namespace Elnotra.Model
                 {
                     curvePara = curvePara.Replace(".0mm", "mm");
                 }
-                if (curvePara.EndsWith("\""))
+                else if (curvePara.EndsWith("\""))
                 {
                     curvePara = curvePara.Replace(".0\"", "\""); ;
                 }
-                else
+                else if (curvePara.EndsWith(".0"))
                 {
-                    curvePara = curvePara.Replace(".0", "");
+                    curvePara = curvePara.Substring(0, curvePara.Length - 2);
                 }
             }
             CurvePara = curvePara;

@@ -765,7 +765,9 @@ namespace Elnotra.Model
 
                 //设置
                 grp.CurveExpressQE = this.CurveExpressQE.SimuBySpeed(eFeatCurveType.QE, speed_ratio);
-
+            }
+            if (this.CurveExpressQP != null)
+            {
                 //设置
                 grp.CurveExpressQP = this.CurveExpressQP.SimuBySpeed(eFeatCurveType.QP, speed_ratio);
             }

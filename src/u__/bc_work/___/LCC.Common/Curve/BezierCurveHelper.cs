@@ -137,7 +137,7 @@ namespace Elnotra.Common
 
             List<BezierCurve> curveList = new List<BezierCurve>();
 
-            for (int i = 0; i < oriCnt - 1; i++)
+            for (int i = 0; i < oriCnt; i++)
             {
                 BezierCurve curve = new BezierCurve();
                 curve.Point0 = originPoint[i];
@@ -435,6 +435,7 @@ namespace Elnotra.Common
                     if (point != null) points.Add(point);
                 }
             }
+            points.Add(allBeziers.Last().GetByU(1));
             return points;
         }
         #endregion
