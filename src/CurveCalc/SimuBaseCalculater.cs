@@ -416,7 +416,7 @@ namespace Elnotra.Common
                     qhCurveFitType = maxCurveGroup.CurveExpressQP.CurveFitType;
                 }
                 //取原始曲线的0点
-                if (simulargpCurves.CurveExpressQE.RangeMin < 0.5 && qhCurveFitType != eCurveFitType.ThroughPoint)
+                if (simulargpCurves.CurveExpressQE.RangeMin < 0.5 && qhCurveFitType != eCurveFitType.ThroughPoint && maxCurveGroup.CurveExpressQP != null)
                 {
                     PQpoints[0] = new FeatPoint() { X = 0, Y = GetP(maxCurveGroup.CurveExpressQP.Index0, maxValue, changeValue) };
                 }

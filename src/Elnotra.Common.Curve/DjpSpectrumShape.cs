@@ -207,6 +207,7 @@ namespace Elnotra.Model
                 RightCurvePoints = (rhs).RightCurvePoints.Clone();
             }
             this.DispLayer = (rhs).DispLayer;
+            this.OriLayer = (rhs).OriLayer;
             this.BackColor = rhs.BackColor;
             this.BoudaryColor = rhs.BoudaryColor;
             this.BoudaryWidth = rhs.BoudaryWidth;

@@ -609,7 +609,7 @@ namespace Elnotra.Common
                     newPoints.Add(new FeatPoint(x, tageY));
                 }
 
-                FeatPointList tageFitPointList = GetFitPointsByRange(pointInfo, pointInfo[tagIndex].X, pointInfo.Last().X);
+                FeatPointList tageFitPointList = GetFitPointsByRange(fitType, pointInfo, pointInfo[tagIndex].X, pointInfo.Last().X, point_number);
 
                 for (int j = 0; j < tageFitPointList.Count; j++)
                 {

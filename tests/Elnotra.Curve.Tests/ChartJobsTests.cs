@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Xml;
@@ -100,6 +101,17 @@ namespace Elnotra.Curve.Tests
             Assert.InRange(length, Math.Sqrt(125 * 125 + 24 * 24), 130);
             Assert.Equal(0, BezierCurveHelper.GetDistance(PumpData.QH(), new FeatPoint(75, 48)), 3);
             Assert.Equal(4, BezierCurveHelper.GetDistance(PumpData.QH(), new FeatPoint(50, 56.5)), 1);
+            // 端点在坐标轴上的竖线与横线
+            var onAxisY = new List<FeatPoint> { new FeatPoint(0, 0), new FeatPoint(0, 3), new FeatPoint(0, 6), new FeatPoint(0, 10) };
+            Assert.Equal(3, BezierCurveHelper.GetDistance(onAxisY, new FeatPoint(3, 5)), 2);
+            Assert.Equal(3, BezierCurveHelper.GetDistance(onAxisY.Skip(1).ToList(), new FeatPoint(3, 5)), 2);
+            var onAxisX = onAxisY.Select(p => new FeatPoint(p.Y, p.X)).ToList();
+            Assert.Equal(4, BezierCurveHelper.GetDistance(onAxisX, new FeatPoint(5, 4)), 2);
+            Assert.Equal(4, BezierCurveHelper.GetDistance(onAxisX.Skip(1).ToList(), new FeatPoint(5, 4)), 2);
+            var bezier3 = new BezierCurve3 { Point0 = onAxisY[0], Point1 = onAxisY[1], Point2 = onAxisY[2], Point3 = onAxisY[3] };
+            Assert.Equal(3, bezier3.GetDistance(new FeatPoint(3, 5)), 2);
+            bezier3 = new BezierCurve3 { Point0 = onAxisX[0], Point1 = onAxisX[1], Point2 = onAxisX[2], Point3 = onAxisX[3] };
+            Assert.Equal(4, bezier3.GetDistance(new FeatPoint(5, 4)), 2);
 
             var quad = new BezierCurve2(new[] { new FeatPoint(0, 0), new FeatPoint(1, 2), new FeatPoint(2, 1) });
             double y;
@@ -194,6 +206,16 @@ namespace Elnotra.Curve.Tests
             Assert.False(MelvetiaSpectrumHelper.IsInner(qh, para, new FeatPoint(80, 60), 230));
             Assert.False(MelvetiaSpectrumHelper.IsInner(qh, para, new FeatPoint(80, 20), 230));
             Assert.False(MelvetiaSpectrumHelper.CalcBoundaryPoints(qh, null, 230, ref a, ref b, ref c, ref d));
+
+            // 变速型谱(最高转速3200): 高效区按最高转速, 低效区由原曲线按最低转速
+            var speed = new MelvetiaSpectrumParas { SpectrumType = 1, CalculateType = 0, RangeMinQ = 60, RangeMaxQ = 110, ChangeMin = 2400, ChangeMax = 3200 };
+            var cutList = new SubSimuCurveParaGrpList { new SubSimuCurveParaGrp(PumpData.QH(), PumpData.QE(), PumpData.QP(), 230, "P", "D230") };
+            Assert.True(MelvetiaSpectrumHelper.CalcBoundaryPoints(qh, null, 230, speed, 2900, cutList, ref a, ref b, ref c, ref d));
+            Assert.Equal(60 * 3200 / 2900.0, a.X, 9);
+            Assert.Equal(60 * 2400 / 2900.0, c.X, 9);
+            var cutWithMax = new MelvetiaSpectrumParas { SpectrumType = 2, CalculateType = 1, RangeMinQ = 60, RangeMaxQ = 110, ChangeMin = 190, ChangeMax = 240 };
+            Assert.True(MelvetiaSpectrumHelper.CalcBoundaryPoints(qh, cutWithMax, 230, speed, 2900, ref a, ref b, ref c, ref d));
+            Assert.Equal(60 * 3200 / 2900.0, a.X, 9);
         }
 
         [Fact]
@@ -220,9 +242,11 @@ namespace Elnotra.Curve.Tests
             var small = new MelvetiaSpectrumShapeEx(2, "small", 1, new RatedParas { Q = 50, H = 20 }, shape);
             var list = new MelvetiaSpectrumShapeExList { big, small };
 
+            big.OriLayer = 3;
             var clone = list.Clone();
             clone[0].BasePoints[0].X = -1;
             Assert.Equal(60, list[0].BasePoints[0].X);
+            Assert.Equal(3, clone[0].OriLayer);
             Assert.Equal(1, list.IndexOf("small"));
             list.Sort(new MelvetiaSpectrumShapeExList.Comparer(MelvetiaSpectrumShapeExList.SortType.Layer));
             Assert.Equal("small", list[0].PumpName);
@@ -231,11 +255,19 @@ namespace Elnotra.Curve.Tests
             var high = new DjpSpectrumShapeEx { ID = 5, CurveName = "high", TopCurvePoints = new FeatPointList(PumpData.QH()), BottomCurvePoints = new FeatPointList(PumpData.QP()) };
             var low = new DjpSpectrumShapeEx { ID = 6, CurveName = "low", TopCurvePoints = new FeatPointList(PumpData.QP()), BottomCurvePoints = new FeatPointList(PumpData.QP()) };
             var djpList = new DjpSpectrumShapeExList { high, low };
+            high.OriLayer = 4;
             var djpClone = djpList.Clone();
             djpClone[0].TopCurvePoints[0].Y = -1;
             Assert.Equal(56, high.TopCurvePoints[0].Y);
+            Assert.Equal(4, djpClone[0].OriLayer);
             djpList.Sort(new DjpSpectrumShapeExList.Comparer(DjpSpectrumShapeExList.SortType.OriCurve));
             Assert.Equal(0, djpList.IndexOf(6));
+
+            // 角点X相差超过X跨度的1/30时按X排序
+            var left = new DjpSpectrumShapeEx { TopCurvePoints = new FeatPointList(PumpData.QH()), BottomCurvePoints = new FeatPointList(PumpData.QP().Select(p => new FeatPoint(p.X + 50, p.Y))) };
+            var right = new DjpSpectrumShapeEx { TopCurvePoints = new FeatPointList(PumpData.QH().Select(p => new FeatPoint(p.X * 1.1, p.Y - 10))), BottomCurvePoints = new FeatPointList(PumpData.QP().Select(p => new FeatPoint(p.X + 55, p.Y - 1))) };
+            Assert.Equal(-1, new DjpSpectrumShapeExList.Comparer(DjpSpectrumShapeExList.SortType.RightTop).Compare(left, right));
+            Assert.Equal(-1, new DjpSpectrumShapeExList.Comparer(DjpSpectrumShapeExList.SortType.LeftBotton).Compare(left, right));
         }
 
         // ---- 任务22: 型谱缩略图 ----
@@ -336,6 +368,29 @@ namespace Elnotra.Curve.Tests
             Assert.False(zlp.CalculatePointEta(new FeatPoint(5000, 6), (double?)null, ref e, ref err));
             Assert.Equal(70, e);
             Assert.False(new ZlpSpectrumHelper().CalculatePointEta(new FeatPoint(1000, 8.5), (double?)null, ref e, ref err));
+
+            // 没有C形线, 两条线都在最高效率线之下(70在上, 60在下且只到950)
+            var lines = new CombineCurveList
+            {
+                new CombineCurve(70, new List<FeatPoint> { new FeatPoint(500, 10.4), new FeatPoint(900, 10.1), new FeatPoint(1300, 9.8), new FeatPoint(1700, 9.5) }, false, 0.5f),
+                new CombineCurve(60, new List<FeatPoint> { new FeatPoint(500, 5.3), new FeatPoint(650, 5.2), new FeatPoint(800, 5.1), new FeatPoint(950, 5.0) }, false, 0.5f)
+            };
+            var down = new ZlpSpectrumHelper(AxialQH(), lines);
+            Assert.True(down.CalculatePointEta(new FeatPoint(800, 12), (double?)null, ref e, ref err));
+            Assert.Equal(70.1, e, 9);
+            // 两线之间(60线的左右延长线之上), 工作曲线只与70线相交时, 按下侧的两线插值
+            Assert.True(down.CalculatePointEta(new FeatPoint(470, 7.5), (double?)null, ref e, ref err));
+            Assert.InRange(e, 62, 68);
+            Assert.True(down.CalculatePointEta(new FeatPoint(1100, 7.35), AxialQH()[2].FitCurvePara, ref e, ref err));
+            Assert.InRange(e, 62, 68);
+            // 最低线之下: 同样深度的点, 在线下与在其延长线下效率相近
+            double underLine = 0;
+            Assert.True(down.CalculatePointEta(new FeatPoint(700, 4), (double?)null, ref underLine, ref err));
+            Assert.True(down.CalculatePointEta(new FeatPoint(1500, 4), (double?)null, ref e, ref err));
+            Assert.Equal(underLine, e, 2.0);
+            down.IsLargeMaxEtaCurveEnable = false;
+            Assert.True(down.CalculatePointEta(new FeatPoint(800, 12), (double?)null, ref e, ref err));
+            Assert.Equal(70, e, 9);
         }
 
         // ---- 任务24: 保存曲线文件 ----
@@ -422,6 +477,25 @@ namespace Elnotra.Curve.Tests
             Assert.Equal(65, back.CurvePara);
             Assert.Equal(52.5, back.PointInfo[2].Y);
             Assert.Null(EqualParaCurveConver.ToParameter(""));
+
+            // 小数点为逗号的区域设置下, 文本照样读回
+            var comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+            comma.NumberFormat.NumberDecimalSeparator = ",";
+            var culture = CultureInfo.CurrentCulture;
+            try
+            {
+                CultureInfo.CurrentCulture = comma;
+                var decimals = new ThroughParaCurve(65.5, PumpData.QH(), false, 0.5f);
+                var decimalsBack = new ThroughParaCurve(decimals.ToDsString());
+                Assert.Equal(65.5, decimalsBack.CurvePara);
+                Assert.Equal(0.5f, decimalsBack.DispTension);
+                Assert.Equal(52.5, decimalsBack.PointInfo[2].Y);
+                Assert.Equal(52.5, new ThroughCurve(((ThroughCurve)decimals).ToDsString()).PointInfo[2].Y);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
 
             var list = new ThroughParaCurveList { new ThroughParaCurve(70, PumpData.QH(), false, 0.5f), new ThroughParaCurve(60, PumpData.QP(), true, 0.5f) };
             var listBack = new ThroughParaCurveList(list.ToDsString());

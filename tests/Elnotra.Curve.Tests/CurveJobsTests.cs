@@ -40,6 +40,9 @@ namespace Elnotra.Curve.Tests
             Assert.Equal(Polynomial.Evaluate(60, c2), conic.GetFitPointY(60), 6);
             Assert.Equal(Polynomial.Evaluate(60, c4), four.GetFitPointY(60), 6);
             Assert.Equal(Polynomial.Evaluate(60, c4), FitCurveHelper.GetFitPointY(four, 60.0), 6);
+            // 三点的二次拟合过这三点
+            var three = PumpData.QH().Take(3).ToList();
+            Assert.Equal(55, new FitCurveHelper(three, eCurveFitType.ConicCurve).GetFitPointY(25), 6);
         }
 
         [Fact]
@@ -57,12 +60,15 @@ namespace Elnotra.Curve.Tests
         {
             var through = new CurveExpress(PumpData.QH(), eCurveFitType.ThroughPoint);
             var byPower = new CurveExpress(PumpData.QH(), 0);
+            var byOne = new CurveExpress(PumpData.QH(), 1);
 
             Assert.Equal(0, byPower.CurvePow);
+            Assert.Equal(0, byOne.CurvePow);
             foreach (var p in PumpData.QH().Skip(1))
             {
                 Assert.Equal(p.Y, through.GetFitPointY(p.X), 3);
                 Assert.Equal(p.Y, byPower.GetFitPointY(p.X), 3);
+                Assert.Equal(p.Y, byOne.GetFitPointY(p.X), 3);
             }
             Assert.InRange(through.GetFitPointY(60), 48, 52.5);
             Assert.Equal(0, through.GetFitPointY(140));
@@ -96,6 +102,13 @@ namespace Elnotra.Curve.Tests
             curve.ResetFiteType(eCurveFitType.ConicCurve);
             Assert.Equal(2, curve.CurvePow);
             Assert.Equal(Polynomial.Evaluate(40, Fit.Polynomial(Qs, Hs, 2)), curve.GetFitPointY(40), 6);
+            curve.ResetFiteType(eCurveFitType.ConicCurveB0);
+            Assert.Equal(eCurveFitType.ConicCurveB0, curve.CurveFitType);
+
+            // 复制的曲线有自己的定义点
+            var clone = curve.Clone();
+            clone.DefinePoints[0].Y = -1;
+            Assert.Equal(56, curve.DefinePoints[0].Y);
         }
 
         [Fact]
@@ -105,6 +118,17 @@ namespace Elnotra.Curve.Tests
             Assert.Null(FitCurveHelper.GetFitPoints(three, 5));
             Assert.Null(FitCurveHelper.GetFitPoints(three, eCurveFitType.FourM, 5));
             Assert.Null(FitCurveHelper.GetFitPointsByExtend(three, 1.2, 5));
+
+            // 点数不够时曲线为空, 不抛异常
+            var four = PumpData.QH().Take(4).ToList();
+            Assert.True(new CurveExpress(four, eCurveFitType.FourM).IsNull);
+            Assert.True(new CurveExpress(four, 4).IsNull);
+            Assert.True(new CurveExpress(three).IsNull);
+            Assert.Null(TwinRelateCurve3A.BuildCurveExpress(three, false));
+            var cubic = new CurveExpress(four, 3, true);
+            double y = cubic.GetFitPointY(30);
+            cubic.ResetFiteType(eCurveFitType.FourM);
+            Assert.Equal(y, cubic.GetFitPointY(30), 9);
         }
 
         // ---- 任务2: 文本格式 ----
@@ -220,6 +244,9 @@ namespace Elnotra.Curve.Tests
             Assert.Equal(10, range.First().X);
             Assert.Equal(2, range.First().Y);
             Assert.Equal(120, range.Last().X, 9);
+            // 起始线之后按指定的拟合方式
+            var conic = FitCurveHelper.GetFitPoints4Npsh(Npsh(), eCurveFitType.ConicCurve, 8);
+            Assert.Equal(FitCurveHelper.GetFitPointY(new CurveExpress(Npsh(), eCurveFitType.ConicCurve), 125.0), conic.Last().Y, 9);
 
             var back = CurveExpressStartLine.ToParameter(npsh.ToDsString());
             Assert.Equal(40, back.StartLineX2);
@@ -237,6 +264,11 @@ namespace Elnotra.Curve.Tests
             Assert.Equal(curve.GetFitPointY(72), ls.GetFitPointY(20), 6);
             Assert.Equal(curve.GetFitPointY(72), CurveExpress.toLS(UnitQ.M3H, curve).GetFitPointY(20), 6);
             Assert.Equal(curve.GetFitPointY(72), ls.toM3H(UnitQ.LS).GetFitPointY(72), 6);
+            var combineLS = CombineCurve.toLS(UnitQ.M3H, new CombineCurve(new CurveExpressExPara(PumpData.QH(), 230), 6));
+            Assert.Equal(curve.GetFitPointY(72), combineLS.FitCurvePara.GetFitPointY(20), 6);
+            Assert.Equal(curve.GetFitPointY(72), CombineCurve.toM3H(UnitQ.LS, combineLS).FitCurvePara.GetFitPointY(72), 6);
+            var grp = new SubSimuCurveParaGrp(PumpData.QH(), PumpData.QE(), PumpData.QP(), 230, "P1", "D230");
+            Assert.Equal(curve.GetFitPointY(72), SubSimuCurveParaGrp.toLS(UnitQ.M3H, grp).CurveExpressQH.GetFitPointY(20), 6);
 
             var pts = PumpData.QH();
             Assert.Equal(90, MelvetiaFeatCurveHelper.toM3H(UnitQ.LS, pts)[1].X, 9);
@@ -307,6 +339,8 @@ namespace Elnotra.Curve.Tests
             Assert.False(group.IsEqual(group.SimuBySpeed(0.9)));
             group.Name = "D230";
             Assert.True(group.Clone().IsEqual(group));
+            Assert.True(new MelvetiaCurveGroupExpress().IsEqual(new MelvetiaCurveGroupExpress()));
+            Assert.False(new MelvetiaCurveGroupExpress().IsEqual(group));
         }
 
         [Fact]
@@ -353,6 +387,11 @@ namespace Elnotra.Curve.Tests
             Assert.Equal(expected, MelvetiaFeatCurveHelper.CalculateP2(qh, qe).GetFitPointY(100), 0);
             // 给定零流量功率
             Assert.Equal(6.5, MelvetiaFeatCurveHelper.CalculateP_RefZero(qh, qe, 1000, 6.5, true).GetFitPointY(0), 1);
+            // 扬程曲线从25开始时, 在两曲线共同的范围内取点
+            var qh25 = new CurveExpress(PumpData.QH().Skip(1).ToList());
+            Assert.Equal(125, MelvetiaFeatCurveHelper.CalculateP_RefZero(qh25, qe, 1000, 6.5, true).RangeMax, 6);
+            Assert.Equal(25, MelvetiaFeatCurveHelper.CalculateP_RefZero(qh25, qe, 1000, 0, false).RangeMin, 6);
+            Assert.Equal(125, MelvetiaFeatCurveHelper.CalculateP2(PumpData.QH().Skip(1).ToList(), PumpData.QE()).Last().X, 6);
 
             var aligned = MelvetiaFeatCurveHelper.CalculateP_AlignPointE(PumpData.QH(), PumpData.QE(), 1000, 0, true);
             Assert.Equal(Math.Round(PumpParaHelper.CalculateP(100, 41, PumpData.QE()[4].Y), 2), aligned.Single(p => p.X == 100).Y, 9);

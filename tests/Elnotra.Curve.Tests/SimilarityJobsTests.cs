@@ -88,6 +88,9 @@ namespace Elnotra.Curve.Tests
             Assert.Equal(41 * r * r, qh[4].Y, 9);
             var p = calc.GetSimuParas(new GroupPoint(1, 100, 41, 66, 16.6), 230, 207);
             Assert.Equal(PumpParaHelper.CalculateP(p.Q, p.H, p.E), p.P, 9);
+            // 没有功率曲线时由扬程与效率求功率
+            var noQP = Simular(calc, new MelvetiaCurveGroupExpress(PumpData.QH(), PumpData.QE(), null, null), 230, 207);
+            Assert.Equal(Simular(calc, PumpData.Group(), 230, 207).CurveExpressQP.GetFitPointY(60), noQP.CurveExpressQP.GetFitPointY(60), 0.1);
             var region = calc.GetSimuParas(new MelvetiaPerformParas { AllowableRegionMin = 40, AllowableRegionMax = 120, PreferredRegionMin = 70, PreferredRegionMax = 110 }, 230, 207);
             Assert.Equal(40 * r, region.AllowableRegionMin, 9);
             Assert.Equal(110 * r, region.PreferredRegionMax, 9);
@@ -205,6 +208,11 @@ namespace Elnotra.Curve.Tests
             List<FeatPoint> withK0 = null;
             Assert.True(DimensionlessCurvesHelper.CalcPoints(rated, 2900, 1.3, ref withK0, ref qe, ref qp, ref npsh, false, 1));
             Assert.Equal(52, withK0[0].Y, 6);
+            // 小流量泵: 只有零流量点取关死扬程
+            var small = new RatedParas { Q = 5, H = 40, E = 40, P = PumpParaHelper.CalculateP(5, 40, 40), NPSHr = 2 };
+            Assert.True(DimensionlessCurvesHelper.CalcPoints(small, 2900, 1.3, ref withK0, ref qe, ref qp, ref npsh, false, 1));
+            Assert.Equal(52, withK0[0].Y, 6);
+            Assert.InRange(withK0[1].Y, withK0[2].Y, 51.9);
             List<FeatPoint> created = null;
             Assert.True(DimensionlessCurvesHelper.CreateNPSH(rated, 2900, false, 1, ref created));
             Assert.False(DimensionlessCurvesHelper.CreateNPSH(new RatedParas { Q = 100, H = 40 }, 2900, false, 1, ref created));

@@ -1,3 +1,4 @@
+using System.Linq;
 using Elnotra.Common;
 using Elnotra.Model;
 using Xunit;
@@ -41,6 +42,11 @@ namespace Elnotra.Curve.Tests
                 Assert.Equal(expected.KQ, coeff.KQ);
                 Assert.Equal(expected.KE, coeff.KE);
                 Assert.Equal(expected.KH_Q10, coeff.KH_Q10);
+
+                // 双吸泵: 系数按半流量, 曲线仍在0到额定流量间逐步修正
+                var sxp = ViscosityCurveHelper.Build(method).Water2NianDu(100, 41, 100, 1000, 2900, water, 1, true, out coeff);
+                double kq = 1 - (1 - coeff.KQ) / 2, kh = 1 - (1 - coeff.KH_Q10) / 2;
+                Assert.Equal(water.CurveExpressQH.GetFitPointY(50) * kh, sxp.CurveExpressQH.GetFitPointY(50 * kq), 0.3);
             }
             var forced = ViscosityCurveHelper.Build(method).Water2NianDu(100, 41, 100, 1000, 2900, water, new FeatPoint(60, 48), 1, false);
             Assert.Equal(48, forced.CurveExpressQH.GetFitPointY(60), 1);
@@ -82,6 +88,14 @@ namespace Elnotra.Curve.Tests
             var water = PumpData.Group();
             Assert.Same(water, ViscosityCurveHelper.Build(eViscosityCorrectMethod.SH3014).Water2NianDu(100, 41, 10, 1000, 2900, water, 1, false));
             Assert.Same(water, ViscosityCurve1Helper.Water2NianDu(100, 41, 10, 1000, water, 1, false));
+            // ANSI 9.6.7: 大流量时参数B不大于1, 不修正
+            var large = new MelvetiaCurveGroupExpress(PumpData.QH().Select(p => new FeatPoint(p.X * 10, p.Y)).ToList(),
+                PumpData.QE().Select(p => new FeatPoint(p.X * 10, p.Y)).ToList(), PumpData.QP().Select(p => new FeatPoint(p.X * 10, p.Y * 10)).ToList(), null);
+            ViscosityCorrectCoeff coeff;
+            var ansi = ViscosityCurveHelper.Build(eViscosityCorrectMethod.ANSI_967_83).Water2NianDu(1000, 41, 20, 1000, 2900, large, 1, false, out coeff);
+            Assert.Equal(1, coeff.KQ);
+            Assert.Equal(large.CurveExpressQH.GetFitPointY(800), ansi.CurveExpressQH.GetFitPointY(800), 2);
+            Assert.Equal(large.CurveExpressQE.GetFitPointY(800), ansi.CurveExpressQE.GetFitPointY(800), 1);
 
             var light = ViscosityCurve3Helper.Water2NianDu(100, 41, 10, 850, water, 1, false);
             Assert.Equal(water.CurveExpressQH.GetFitPointY(80), light.CurveExpressQH.GetFitPointY(80), 6);

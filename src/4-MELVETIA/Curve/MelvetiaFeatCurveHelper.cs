@@ -617,7 +617,7 @@ namespace Elnotra.Common
             {
                 for (int iP = 5; iP < pointNumberCalE; iP++)
                 {
-                    xValue = pointsQE.First().X + dX * iP;
+                    xValue = startX + dX * iP;
                     yEValue = fitterQE.GetFitPointY(xValue);
                     yHValue = fitterQH.GetFitPointY(xValue);
                     if (yHValue < 0.1 || yEValue < 0.5)
@@ -663,7 +663,7 @@ namespace Elnotra.Common
             {
                 for (int iP = 0; iP < pointNumberCalE; iP++)
                 {
-                    xValue = pointsQE.First().X + dX * iP;
+                    xValue = startX + dX * iP;
                     yEValue = fitterQE.GetFitPointY(xValue);
                     yHValue = fitterQH.GetFitPointY(xValue);
                     if (yHValue < 0.1 || yEValue < 0.5)
@@ -714,7 +714,7 @@ namespace Elnotra.Common
             FitCurveHelper fitterQH = new FitCurveHelper(pointQH);
             for (int iP = 5; iP < pointNumberCalE; iP++)
             {
-                xValue = pointQE.First().X + dX * iP;
+                xValue = startX + dX * iP;
                 yEValue = fitterQE.GetFitPointY(xValue);
                 yHValue = fitterQH.GetFitPointY(xValue);
                 if (yHValue < 0.1 || yEValue < 0.5)

@@ -59,7 +59,7 @@ namespace Elnotra.Common
 
         internal static CurveExpress BuildCurveExpress(List<FeatPoint> points, bool isSaveDefintPoint)
         {
-            if (points == null || points.Count() < 4) return null;
+            if (points == null || points.Count() < 5) return null;
             double[] xList = points.Select(x => x.X).ToArray();
             double[] yList = points.Select(x => x.Y).ToArray();
             var res = MathNet.Numerics.Fit.Polynomial(xList, yList, 4);

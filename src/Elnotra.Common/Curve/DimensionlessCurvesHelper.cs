@@ -374,7 +374,7 @@ namespace Elnotra.Common
             List<FeatPoint> ps = new List<FeatPoint>();
             foreach (FeatPoint point in oldPoints)
             {
-                if (point.X < 1)
+                if (point.X == 0)
                 {
                     ps.Add(new FeatPoint() { X = point.X, Y = targetH });
                 }

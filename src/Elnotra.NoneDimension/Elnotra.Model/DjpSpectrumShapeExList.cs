@@ -166,7 +166,7 @@ namespace Elnotra.Model
                 double x2 = right.TopCurvePoints.Last().X;
                 
                 if (Math.Abs(x1 - x2) < 0.001) return 0;
-                else if (Math.Abs(x1 - x2) < x2 / deltX)
+                else if (Math.Abs(x1 - x2) < deltX)
                 {
                     double y1 = left.TopCurvePoints.Last().Y;
                     double y2 = right.TopCurvePoints.Last().Y;
@@ -195,7 +195,7 @@ namespace Elnotra.Model
                 double x2 = right.BottomCurvePoints.First().X;
                 
                 if (Math.Abs(x1 - x2) < 0.001) return 0;
-                else if (Math.Abs(x1 - x2) < x2 / deltX)
+                else if (Math.Abs(x1 - x2) < deltX)
                 {
                     double y1 = left.BottomCurvePoints.First().Y;
                     double y2 = right.BottomCurvePoints.First().Y;

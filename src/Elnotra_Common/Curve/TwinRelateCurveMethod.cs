@@ -72,6 +72,10 @@ namespace Elnotra.Common
                 express.DefinePoints = new FeatPointList( points);
             }
             spline1d.spline1dinterpolant sp = GetInterpolant(points);
+            if (sp == null)
+            {
+                return null;
+            }
             int info = 0;
             double[,] resultparam = new double[12, 12];
             spline1d.spline1dunpack(sp, ref info, ref resultparam);

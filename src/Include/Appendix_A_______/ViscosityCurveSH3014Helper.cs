@@ -207,8 +207,8 @@ namespace Elnotra.Common
                 vQ = QValue * e + nQMin;
                 if (IsSxp)
                 {
-                    // 双吸泵要按单吸泵来修正
-                    vQ *= 0.5;
+                    // 双吸泵要按单吸泵来修正, 取点在双吸泵曲线上(流量加倍)
+                    vQ *= 2;
                 }
                 if (vQ > nQMax)
                 {

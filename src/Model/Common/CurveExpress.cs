@@ -194,7 +194,7 @@ namespace Elnotra.Model
             Index2 = rhs.Index2;
             Index3 = rhs.Index3;
             Index4 = rhs.Index4;
-            DefinePoints = rhs.DefinePoints; 
+            DefinePoints = rhs.DefinePoints == null ? null : rhs.DefinePoints.Clone();
         }
 
         /// <summary>
@@ -487,9 +487,12 @@ namespace Elnotra.Model
                     RangeMin = points.First().X;
                     RangeMax = points.Last().X;
                 }
+                DefinePoints = new FeatPointList(points);
+                CurvePow = 0;
                 CurveFitType = eCurveFitType.ThroughPoint;
                 return;
             }
+            if (newCurve == null) { isNull = true; return; }
             CurvePow = curvePower;
             RangeMin = newCurve.RangeMin;
             RangeMax = newCurve.RangeMax;
@@ -520,6 +523,7 @@ namespace Elnotra.Model
                 if (isSavePointInfo) DefinePoints = new FeatPointList(points);
                 CurvePow = 4;
                 newCurve = TwinRelateCurve4M.BuildCurveExpress(points, isSavePointInfo);
+                if (newCurve == null) { isNull = true; return; }
             }
             else if (fitType == eCurveFitType.CubicCurve)
             {
@@ -527,6 +531,7 @@ namespace Elnotra.Model
                 if (isSavePointInfo) DefinePoints = new FeatPointList(points);
                 CurvePow = 3;
                 newCurve = TwinRelateCurve3A.BuildCurveExpress(points, isSavePointInfo);
+                if (newCurve == null) { isNull = true; return; }
                 newCurve.index4 = 0;
                 
             }
@@ -612,8 +617,8 @@ namespace Elnotra.Model
                 CurvePow = 4;
                 CurveFitType = curveFitType;
                 
-                //无拟合点，则无法进行插值处理
-                if (DefinePoints == null || DefinePoints.Count() < 4) return;
+                //无拟合点，则无法进行插值处理，四次拟合需要5个拟合点
+                if (DefinePoints == null || DefinePoints.Count() < 5) return;
 
                 CurveExpress newCurve = TwinRelateCurve4M.BuildCurveExpress(DefinePoints, false);
                 RangeMin = newCurve.RangeMin;
@@ -654,6 +659,7 @@ namespace Elnotra.Model
                 if (DefinePoints == null || DefinePoints.Count() < 3) return;
 
                 CurvePow = 2;
+                CurveFitType = curveFitType;
 
                 CurveExpress newCurve = TwinRelateCurve2B0_elnotra.BuildCurveExpress(DefinePoints, false);
                 newCurve.Index1 = 0;

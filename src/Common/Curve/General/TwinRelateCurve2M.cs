@@ -27,7 +27,7 @@ namespace Elnotra.Common
 
         public TwinRelateCurve2M(List<FeatPoint> pointsInfoList)
         {
-            if (pointsInfoList == null || pointsInfoList.Count < 4)
+            if (pointsInfoList == null || pointsInfoList.Count < 3)
             {
                 return;
             }

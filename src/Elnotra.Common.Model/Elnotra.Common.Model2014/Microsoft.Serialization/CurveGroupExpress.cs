@@ -636,7 +636,7 @@ namespace Elnotra.Model
             }
 
             // 通过通信协议比较。
-            return this.ToDsString().Equals(rhs.ToDsString());
+            return string.Equals(this.ToDsString(), rhs.ToDsString());
         }
 
         /// <summary>

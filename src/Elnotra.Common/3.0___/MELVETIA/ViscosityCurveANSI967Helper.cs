@@ -93,7 +93,7 @@ namespace Elnotra.Common
 
                 //特性矫正计算                                
                 double Ayu = 16.5 * Math.Pow(Viscosity, 0.5) * Math.Pow(H1, 0.0625) / (Math.Pow(RatedQ1, 0.375) * Math.Pow(Speed, 0.25));
-                double Kq = Math.Pow(2.71828, -0.165 * Math.Pow(Math.Log10(Ayu), 3.15));
+                double Kq = Ayu > 1 ? Math.Pow(2.71828, -0.165 * Math.Pow(Math.Log10(Ayu), 3.15)) : 1;
                 #region 小于1.0的形式
                 //计算不同系数
                 double KH_Q06 = 1 - (1 - Kq) * Math.Pow(0.6, 0.75);
@@ -101,7 +101,7 @@ namespace Elnotra.Common
                 double KH_Q10 = 1 - (1 - Kq) * Math.Pow(1, 0.75);
                 double KH_Q12 = 1 - (1 - Kq) * Math.Pow(1.2, 0.75);
                 #endregion
-                double KE = Math.Pow(Ayu, -0.0547 * Math.Pow(Ayu, 0.69));
+                double KE = Ayu > 1 ? Math.Pow(Ayu, -0.0547 * Math.Pow(Ayu, 0.69)) : 1;
                 visCorCoeff = new ViscosityCorrectCoeff();
                 visCorCoeff.KQ = Math.Round(Kq, 3);
                 visCorCoeff.KH_Q06 = Math.Round(KH_Q06, 3);

@@ -653,7 +653,7 @@ namespace Elnotra.Model
                 return grp;
             }
 
-            if (grp == null || unitQ == UnitQ.M3H)//无效
+            if (grp == null || unitQ == UnitQ.LS)//无效
             {
 
                 return grp;

@@ -61,6 +61,7 @@ namespace Elnotra.Model
 
             // 设置层级
             this.DispLayer = rhs.DispLayer;
+            this.OriLayer = rhs.OriLayer;
 
             // 设置背景的颜色
             this.BackColor = rhs.BackColor;

@@ -45,7 +45,7 @@ namespace Elnotra.Model
             double x_change = 0;
             if (maxX == minX)
             {
-                x_change = 100 / maxX;
+                x_change = maxX == 0 ? 1 : 100 / maxX;
             }
             else
             {
@@ -55,7 +55,7 @@ namespace Elnotra.Model
             double y_change = 0;
             if (maxY == minY)
             {
-                y_change = 100 / maxY;
+                y_change = maxY == 0 ? 1 : 100 / maxY;
             }
             else
             {

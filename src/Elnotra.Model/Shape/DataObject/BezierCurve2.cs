@@ -113,7 +113,7 @@ namespace Elnotra.Model
 
             if (maxX == minX)
             {
-                Wr = 100 / maxX;
+                Wr = maxX == 0 ? 1 : 100 / maxX;
             }
             else
             {
@@ -125,7 +125,7 @@ namespace Elnotra.Model
 
             if (maxY == minY)
             {
-                Hr = 100 / maxY;
+                Hr = maxY == 0 ? 1 : 100 / maxY;
             }
             else
             {

@@ -594,13 +594,13 @@ namespace Elnotra.Common
                 {
                     return false;
                 }
-                if (spectrumParas.ChangeMax.HasValue == true
-                    && spectrumParas.ChangeMax.Value > originSpeed)
+                if (spectParasSpeed.ChangeMax.HasValue == true
+                    && spectParasSpeed.ChangeMax.Value > originSpeed)
                 {
                     SimuBaseCalculater calcSpeed = SimularHelper.GetCalculater(spectParasSpeed);
                     SimuBaseCalculater calcCut = SimularHelper.GetCalculater(spectrumParas);
                     // 高效率边界点
-                    double changeMax = spectrumParas.ChangeMax.Value;
+                    double changeMax = spectParasSpeed.ChangeMax.Value;
                     double maxAreaStartQ = spectrumParas.RangeMinQ;
                     double maxAreaStartH = FitCurveHelper.GetFitPointY(max_curveQH, maxAreaStartQ);
                     double maxAreaEndQ = spectrumParas.RangeMaxQ;
@@ -715,10 +715,10 @@ namespace Elnotra.Common
                     maxCurveEndPt.X = calc.GetQ(maxAreaEndQ, originSpeed, changeMax);
                     maxCurveEndPt.Y = calc.GetH(maxAreaEndH, originSpeed, changeMax);
                     // 低效率边界点
-                    minCurveStartPt.X = calc.GetQ(maxCurveStartPt.X, originSpeed, spectParasSpeed.ChangeMin);
-                    minCurveStartPt.Y = calc.GetH(maxCurveStartPt.Y, originSpeed, spectParasSpeed.ChangeMin);
-                    minCurveEndPt.X = calc.GetQ(maxCurveEndPt.X, originSpeed, spectParasSpeed.ChangeMin);
-                    minCurveEndPt.Y = calc.GetH(maxCurveEndPt.Y, originSpeed, spectParasSpeed.ChangeMin);
+                    minCurveStartPt.X = calc.GetQ(maxAreaStartQ, originSpeed, spectParasSpeed.ChangeMin);
+                    minCurveStartPt.Y = calc.GetH(maxAreaStartH, originSpeed, spectParasSpeed.ChangeMin);
+                    minCurveEndPt.X = calc.GetQ(maxAreaEndQ, originSpeed, spectParasSpeed.ChangeMin);
+                    minCurveEndPt.Y = calc.GetH(maxAreaEndH, originSpeed, spectParasSpeed.ChangeMin);
                 }
                 else
                 {

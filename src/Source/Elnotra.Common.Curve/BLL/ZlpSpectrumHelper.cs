@@ -1270,9 +1270,9 @@ namespace Elnotra.Common
                     FeatPointList pts = new FeatPointList();
                     IOrderedEnumerable<FeatPoint> sortCurveInChart = curveInChart.OrderBy(x => x.X);
                     pts.Add(ToChartPoint(new FeatPoint(_qhCurveBoundary.MinX, _qhCurveBoundary.MaxY)));
-                    pts.Add(ToChartPoint(new FeatPoint(_qhCurveBoundary.MinX, sortCurveInChart.First().Y)));
+                    pts.Add(new FeatPoint(ToChartPointQ(_qhCurveBoundary.MinX), sortCurveInChart.First().Y));
                     pts.AddRange(sortCurveInChart);
-                    pts.Add(ToChartPoint(new FeatPoint(_qhCurveBoundary.MaxX, sortCurveInChart.Last().Y)));
+                    pts.Add(new FeatPoint(ToChartPointQ(_qhCurveBoundary.MaxX), sortCurveInChart.Last().Y));
                     pts.Add(ToChartPoint(new FeatPoint(_qhCurveBoundary.MaxX, _qhCurveBoundary.MaxY)));
                     if (pts.IsInPolygonRight(calcPointInChart, true))
                     {
@@ -1312,11 +1312,11 @@ namespace Elnotra.Common
                 {
                     if (_isLargeMaxEtaCurveEnable)
                     {
-                        wrkE = Math.Max(_maxEtaUpParaCurve.CurvePara, _maxEtaDownParaCurve.CurvePara) + 0.1;
+                        wrkE = Math.Max(_maxEtaUpParaCurve == null ? 0 : _maxEtaUpParaCurve.CurvePara, _maxEtaDownParaCurve == null ? 0 : _maxEtaDownParaCurve.CurvePara) + 0.1;
                     }
                     else
                     {
-                        wrkE = Math.Max(_maxEtaUpParaCurve.CurvePara, _maxEtaDownParaCurve.CurvePara);
+                        wrkE = Math.Max(_maxEtaUpParaCurve == null ? 0 : _maxEtaUpParaCurve.CurvePara, _maxEtaDownParaCurve == null ? 0 : _maxEtaDownParaCurve.CurvePara);
                     }
                 }
                 else
@@ -2156,7 +2156,7 @@ namespace Elnotra.Common
             FeatPointList largeCrossPt = BezierCurveHelper.GetCrossPoint(ToChartPoint((List<FeatPoint>)largeEtaCurve.PointInfo), wrkCurveInChart);
             if (smallCrossPt == null || smallCrossPt.Count() == 0 || largeCrossPt == null || largeCrossPt.Count() == 0)
             {
-                return CalcEta_TwoParrelCurve_Up_Any(calcPoint, largeEtaCurve, smallEtaCurve);
+                return CalcEta_TwoParrelCurve_Down_Any(calcPoint, largeEtaCurve, smallEtaCurve);
             }
 
             double smallDis = Math.Sqrt(((calcPointInChart.X - smallCrossPt.First().X) * (calcPointInChart.X - smallCrossPt.First().X) + (calcPointInChart.Y - smallCrossPt.First().Y) * (calcPointInChart.Y - smallCrossPt.First().Y)));
@@ -2290,9 +2290,9 @@ namespace Elnotra.Common
                 FeatPointList pts = new FeatPointList();
                 IOrderedEnumerable<FeatPoint> sortCurveInChart = innerCurve.OrderBy(x => x.X);
                 pts.Add(ToChartPoint(new FeatPoint(_qhCurveBoundary.MinX, _qhCurveBoundary.MaxY)));
-                pts.Add(ToChartPoint(new FeatPoint(_qhCurveBoundary.MinX, sortCurveInChart.First().Y)));
+                pts.Add(new FeatPoint(ToChartPointQ(_qhCurveBoundary.MinX), sortCurveInChart.First().Y));
                 pts.AddRange(sortCurveInChart);
-                pts.Add(ToChartPoint(new FeatPoint(_qhCurveBoundary.MaxX, sortCurveInChart.Last().Y)));
+                pts.Add(new FeatPoint(ToChartPointQ(_qhCurveBoundary.MaxX), sortCurveInChart.Last().Y));
                 pts.Add(ToChartPoint(new FeatPoint(_qhCurveBoundary.MaxX, _qhCurveBoundary.MaxY)));
                 if (pts.IsInPolygonRight(calcPointInChart, true))
                 {
@@ -2708,9 +2708,9 @@ namespace Elnotra.Common
                     FeatPointList pts = new FeatPointList();
                     IOrderedEnumerable<FeatPoint> sortCurveInChart = curveInChart.OrderBy(x => x.X);
                     pts.Add(ToChartPoint(new FeatPoint(_qhCurveBoundary.MinX, _qhCurveBoundary.MaxY)));
-                    pts.Add(ToChartPoint(new FeatPoint(_qhCurveBoundary.MinX, sortCurveInChart.First().Y)));
+                    pts.Add(new FeatPoint(ToChartPointQ(_qhCurveBoundary.MinX), sortCurveInChart.First().Y));
                     pts.AddRange(sortCurveInChart);
-                    pts.Add(ToChartPoint(new FeatPoint(_qhCurveBoundary.MaxX, sortCurveInChart.Last().Y)));
+                    pts.Add(new FeatPoint(ToChartPointQ(_qhCurveBoundary.MaxX), sortCurveInChart.Last().Y));
                     pts.Add(ToChartPoint(new FeatPoint(_qhCurveBoundary.MaxX, _qhCurveBoundary.MaxY)));
                     if (pts.IsInPolygonRight(calcPointInChart, true))
                     {
@@ -2741,7 +2741,7 @@ namespace Elnotra.Common
             {
                 if (_cEtaCurves == null || _cEtaCurves.Count == 0)
                 {
-                    wrkE = Math.Max(_maxEtaUpParaCurve.CurvePara, _maxEtaDownParaCurve.CurvePara) + 0.1;
+                    wrkE = Math.Max(_maxEtaUpParaCurve == null ? 0 : _maxEtaUpParaCurve.CurvePara, _maxEtaDownParaCurve == null ? 0 : _maxEtaDownParaCurve.CurvePara) + 0.1;
                 }
                 else
                 {

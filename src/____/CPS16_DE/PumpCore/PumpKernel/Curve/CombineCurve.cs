@@ -361,6 +361,10 @@ namespace Elnotra.Model
                 return curvePara;
             }
             CombineCurve curve = curvePara.Clone();
+            if (curvePara.FitCurvePara != null)
+            {
+                curve.FitCurvePara = curvePara.FitCurvePara.TransUnitQ(unit, UnitQ.M3H);
+            }
             curve.PointInfo = new FeatPointList();
             for (int i = 0; i < curvePara.PointInfo.Count; i++)
             {
@@ -385,6 +389,10 @@ namespace Elnotra.Model
                 return curvePara;
             }
             CombineCurve curve = curvePara.Clone();
+            if (curvePara.FitCurvePara != null)
+            {
+                curve.FitCurvePara = curvePara.FitCurvePara.TransUnitQ(unit, UnitQ.LS);
+            }
             curve.PointInfo = new FeatPointList();
             for (int i = 0; i < curvePara.PointInfo.Count; i++)
             {

@@ -3,6 +3,7 @@ namespace Elnotra.Model
     using Elnotra.Common;
     using System;
     using System.Collections.Generic;
+    using System.Globalization;
     using System.Linq;
     using System.Runtime.Serialization;
     using System.Text;
@@ -34,7 +35,7 @@ namespace Elnotra.Model
                 }
                 else
                 {
-                    this.DispTension = float.Parse(strArray[0]);
+                    this.DispTension = float.Parse(strArray[0], CultureInfo.InvariantCulture);
                     this.IsClosed = bool.Parse(strArray[1]);
                     int num = Convert.ToInt32(strArray[2]);
                     if (num == 0)
@@ -47,8 +48,8 @@ namespace Elnotra.Model
                         for (int i = 0; i < num; i++)
                         {
                             this.PointInfo.Add(new FeatPoint { 
-                                X = Convert.ToDouble(strArray[3 + (i * 2)]),
-                                Y = Convert.ToDouble(strArray[3 + (2 * i) + 1])
+                                X = Convert.ToDouble(strArray[3 + (i * 2)], CultureInfo.InvariantCulture),
+                                Y = Convert.ToDouble(strArray[3 + (2 * i) + 1], CultureInfo.InvariantCulture)
                             });
                         }
                     }
@@ -94,14 +95,14 @@ namespace Elnotra.Model
                 return null;
             }
             StringBuilder builder = new StringBuilder();
-            builder.Append(curve.DispTension);
+            builder.Append(curve.DispTension.ToString(CultureInfo.InvariantCulture));
             builder.Append(",");
             builder.Append(curve.IsClosed);
             builder.Append(",");
             builder.Append(curve.PointInfo.Count);
             foreach (FeatPoint point in curve.PointInfo)
             {
-                builder.AppendFormat(",{0},{1}", point.X, point.Y);
+                builder.AppendFormat(CultureInfo.InvariantCulture, ",{0},{1}", point.X, point.Y);
             }
             return builder.ToString();
         }
