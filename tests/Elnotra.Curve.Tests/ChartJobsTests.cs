@@ -369,7 +369,7 @@ namespace Elnotra.Curve.Tests
             Assert.Equal(70, e);
             Assert.False(new ZlpSpectrumHelper().CalculatePointEta(new FeatPoint(1000, 8.5), (double?)null, ref e, ref err));
 
-            // 没有C形线, 两条线都在最高效率线之下(70在上, 60在下且只到950)
+            // 没有C形线, 两条线都归入下侧(70为最高效率线, 60在下且只到950)
             var lines = new CombineCurveList
             {
                 new CombineCurve(70, new List<FeatPoint> { new FeatPoint(500, 10.4), new FeatPoint(900, 10.1), new FeatPoint(1300, 9.8), new FeatPoint(1700, 9.5) }, false, 0.5f),
