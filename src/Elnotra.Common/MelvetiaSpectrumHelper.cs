@@ -515,7 +515,7 @@ namespace Elnotra.Common
             }
             if (spectParasSpeed != null && spectrumParas == null)
             {
-                if (spectParasSpeed.SpectrumType != 1)
+                if (spectParasSpeed.SpectrumType != (int)eSpectrumType.Speed)
                 {
                     return false;
                 }
@@ -560,7 +560,7 @@ namespace Elnotra.Common
             }
             else if (spectParasSpeed == null && spectrumParas != null)
             {
-                if (spectrumParas.SpectrumType != 2)
+                if (spectrumParas.SpectrumType != (int)eSpectrumType.Cut)
                 {
                     return false;
                 }
@@ -582,11 +582,11 @@ namespace Elnotra.Common
             }
             else
             {
-                if (spectParasSpeed.SpectrumType != 1)
+                if (spectParasSpeed.SpectrumType != (int)eSpectrumType.Speed)
                 {
                     return false;
                 }
-                if (spectrumParas.SpectrumType != 2)
+                if (spectrumParas.SpectrumType != (int)eSpectrumType.Cut)
                 {
                     return false;
                 }
@@ -692,7 +692,7 @@ namespace Elnotra.Common
             }
             if (spectParasSpeed != null && spectParasCut == null)
             {
-                if (spectParasSpeed.SpectrumType != 1)
+                if (spectParasSpeed.SpectrumType != (int)eSpectrumType.Speed)
                 {
                     return false;
                 }
@@ -737,7 +737,7 @@ namespace Elnotra.Common
             }
             else if (spectParasSpeed == null && spectParasCut != null)
             {
-                if (spectParasCut.SpectrumType != 2)
+                if (spectParasCut.SpectrumType != (int)eSpectrumType.Cut)
                 {
                     return false;
                 }
@@ -763,11 +763,11 @@ namespace Elnotra.Common
             }
             else
             {
-                if (spectParasSpeed.SpectrumType != 1)
+                if (spectParasSpeed.SpectrumType != (int)eSpectrumType.Speed)
                 {
                     return false;
                 }
-                if (spectParasCut.SpectrumType != 2)
+                if (spectParasCut.SpectrumType != (int)eSpectrumType.Cut)
                 {
                     return false;
                 }
@@ -1424,7 +1424,7 @@ namespace Elnotra.Common
             }
             if (spectParasSpeed != null && spectParasCut == null)
             {
-                if (spectParasSpeed.SpectrumType != 1)
+                if (spectParasSpeed.SpectrumType != (int)eSpectrumType.Speed)
                 {
                     return false;
                 }
@@ -1436,7 +1436,7 @@ namespace Elnotra.Common
             }
             else if (spectParasSpeed == null && spectParasCut != null)
             {
-                if (spectParasCut.SpectrumType != 2)
+                if (spectParasCut.SpectrumType != (int)eSpectrumType.Cut)
                 {
                     return false;
                 }
@@ -1450,11 +1450,11 @@ namespace Elnotra.Common
             {
                 return false;
             }
-            if (spectParasSpeed.SpectrumType != 1)
+            if (spectParasSpeed.SpectrumType != (int)eSpectrumType.Speed)
             {
                 return false;
             }
-            if (spectParasCut.SpectrumType != 2)
+            if (spectParasCut.SpectrumType != (int)eSpectrumType.Cut)
             {
                 return false;
             }

@@ -34,15 +34,15 @@ namespace Elnotra.Common
 
         public static SimuBaseCalculater GetCalculater(int calculateType)
         {
-            if (calculateType == 1)
+            if (calculateType == (int)eSimuCalcMethod.StdCut1)
             {
                 return theSimuCutStdCalcer;
             }
-            if (calculateType == 0)
+            if (calculateType == (int)eSimuCalcMethod.StdSpeed1)
             {
                 return theSimuSpeedStdCalcer;
             }
-            if (calculateType == 4)
+            if (calculateType == (int)eSimuCalcMethod.SesCut1)
             {
                 if (theSimuCutSes1Calcer == null)
                 {
@@ -50,7 +50,7 @@ namespace Elnotra.Common
                 }
                 return theSimuCutSes1Calcer;
             }
-            if (calculateType == 2)
+            if (calculateType == (int)eSimuCalcMethod.GxfCutDx)
             {
                 if (theSimuCutGxf1Calcer == null)
                 {
@@ -58,7 +58,7 @@ namespace Elnotra.Common
                 }
                 return theSimuCutGxf1Calcer;
             }
-            if (calculateType != 3)
+            if (calculateType != (int)eSimuCalcMethod.GxfCutSx)
             {
                 throw new Exception("相似换算类型无法识别! Error:21");
             }
@@ -121,18 +121,18 @@ namespace Elnotra.Common
                 return PointsNPSHmax;
             }
             List<FeatPoint> fitPts = new List<FeatPoint>();
-            double s = Math.Max(PointsNPSHmax.First<FeatPoint>().X, PointsNPSHmin.First<FeatPoint>().X);
-            double endX = PointsNPSHmin.Last<FeatPoint>().X;
-            double num2 = (endX - s) / 5.0;
+            double s = Math.Max(PointsNPSHmax.First().X, PointsNPSHmin.First().X);
+            double endX = PointsNPSHmin.Last().X;
+            double step = (endX - s) / 5.0;
             double x = s;
             while (x < (endX + 0.01))
             {
-                double fitPointY = FitCurveHelper.GetFitPointY(PointsNPSHmax, x);
-                double num5 = FitCurveHelper.GetFitPointY(PointsNPSHmin, x);
-                fitPts.Add(new FeatPoint(x, num5 + ((fitPointY - num5) * ratio)));
-                x += num2;
+                double fitPointYMax = FitCurveHelper.GetFitPointY(PointsNPSHmax, x);
+                double fitPointYMin = FitCurveHelper.GetFitPointY(PointsNPSHmin, x);
+                fitPts.Add(new FeatPoint(x, fitPointYMin + ((fitPointYMax - fitPointYMin) * ratio)));
+                x += step;
             }
-            fitPts.Add(LineHelper.GetInnerPoint(PointsNPSHmin.Last<FeatPoint>(), PointsNPSHmax.Last<FeatPoint>(), ratio));
+            fitPts.Add(LineHelper.GetInnerPoint(PointsNPSHmin.Last(), PointsNPSHmax.Last(), ratio));
             return FitCurveHelper.GetFitPoints(fitPts, 0);
         }
     }

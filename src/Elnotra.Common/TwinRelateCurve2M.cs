@@ -179,10 +179,8 @@ namespace Elnotra.Common
 
                 bool ignore_add = false;
 
-                foreach (var _x in MustPointX)
+                foreach (double ax in MustPointX)
                 {
-                    double ax = (double)_x;
-
                     if (Math.Abs(x - ax) < ignore)
                     {
                         ignore_add = true;
@@ -196,9 +194,8 @@ namespace Elnotra.Common
                 }
             }
 
-            foreach (var _x in MustPointX)
+            foreach (double x in MustPointX)
             {
-                double x = (double)_x;
                 double y = curve.GetFitPointY(x);
                 features.Add(new FeatPoint(x , y));
             }

@@ -233,9 +233,8 @@ namespace Elnotra.Common
             {
                 double x = space * i + xMin;
                 bool isMustPoint = false;
-                foreach(object obj in MustPointX)
+                foreach(double p in MustPointX)
                 {
-                    double p = (double)obj;
                     if (Math.Abs(x - p) < thresholdValue)
                     {
                         isMustPoint = true;
@@ -247,9 +246,8 @@ namespace Elnotra.Common
                     lst.Add(new FeatPoint(x, y));
                 }     
             }
-            foreach (object obj in MustPointX)
+            foreach (double p in MustPointX)
             {
-                double p = (double)obj;
                 double y = spline1d.spline1dcalc(curve, p);
                 lst.Add(new FeatPoint(p, y));
             }

@@ -68,7 +68,6 @@ namespace Elnotra.Common
             {
                 express.DefinePoints = new FeatPointList(points);
             }
-            new TwinRelateCurve2B0_elnotra(points);
             express.CurvePow = 4;
             express.CurveFitType = eCurveFitType.FourM;
             express.RangeMin = xList.Min();

@@ -62,12 +62,12 @@ namespace Elnotra.Common
 
             if (Viscosity < 20)
             {
-                if (Math.Abs(Density - 1000) < 10)
+                if (Math.Abs(Density - ConstantParas.WaterDensity) < 10)
                     return WaterCurveGrp;
                 //使用密度转换曲线
                 MelvetiaCurveGroupExpress curveGrpNew = new MelvetiaCurveGroupExpress();
                 curveGrpNew.CurveExpressQH = new CurveExpress(WaterCurveGrp.CurveExpressQH);
-                curveGrpNew.CurveExpressQP = new CurveExpress(WaterCurveGrp.CurveExpressQP, Density / 1000);
+                curveGrpNew.CurveExpressQP = new CurveExpress(WaterCurveGrp.CurveExpressQP, Density / ConstantParas.WaterDensity);
                 curveGrpNew.CurveExpressQE = MelvetiaFeatCurveHelper.CalculateE(curveGrpNew.CurveExpressQH, curveGrpNew.CurveExpressQP, Density);
                 if (WaterCurveGrp.CurveExpressNPSH != null)
                     curveGrpNew.CurveExpressNPSH = new CurveExpressStartLine(WaterCurveGrp.CurveExpressNPSH);

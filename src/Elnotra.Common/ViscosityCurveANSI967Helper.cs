@@ -207,7 +207,7 @@ namespace Elnotra.Common
 
             else
             {
-                if (Math.Abs(Density - 1000) < 10)
+                if (Math.Abs(Density - ConstantParas.WaterDensity) < 10)
                 {
                     return WaterCurveGrp;
                 }
@@ -218,7 +218,7 @@ namespace Elnotra.Common
                     result.CurveExpressQH = new CurveExpress(WaterCurveGrp.CurveExpressQH);
 
                     //功率曲线改变
-                    result.CurveExpressQP = new CurveExpress(WaterCurveGrp.CurveExpressQP, Density / 1000);
+                    result.CurveExpressQP = new CurveExpress(WaterCurveGrp.CurveExpressQP, Density / ConstantParas.WaterDensity);
 
                     //效率曲线需要重新计算
                     result.CurveExpressQE = MelvetiaFeatCurveHelper.CalculateE(result.CurveExpressQH, result.CurveExpressQP, Density);

@@ -154,7 +154,7 @@ namespace Elnotra.Common
             if (Viscosity < 20)
             {
                 // 介质密度几乎和水的一样的时候直接返回
-                if (Math.Abs(Density - 1000) < 10)
+                if (Math.Abs(Density - ConstantParas.WaterDensity) < 10)
                 {
                     return WaterCurveGrp;
                 }
@@ -163,7 +163,7 @@ namespace Elnotra.Common
                 // 扬程不变
                 lcg.CurveExpressQH = new CurveExpress(WaterCurveGrp.CurveExpressQH);
                 // 功率随密度的变化而变化
-                lcg.CurveExpressQP = new CurveExpress(WaterCurveGrp.CurveExpressQP, Density / 1000);
+                lcg.CurveExpressQP = new CurveExpress(WaterCurveGrp.CurveExpressQP, Density / ConstantParas.WaterDensity);
                 // E计算式中包含了密度成分， 所以效率也没有变化
                 lcg.CurveExpressQE = MelvetiaFeatCurveHelper.CalculateE(lcg.CurveExpressQH, lcg.CurveExpressQP, Density);
 

@@ -166,15 +166,12 @@ namespace Elnotra.Model
             curve.IsClosed = base.IsClosed;
             if (base.PointInfo != null)
             {
-                new SimuSpeedStdCalcer();
                 List<FeatPoint> list = new List<FeatPoint>();
                 for (int i = 0; i < base.PointInfo.Count; i++)
                 {
                     double x = base.PointInfo[i].X;
-                    double num5 = x * speed_ratio;
                     double y = base.PointInfo[i].Y;
-                    double num7 = (y * speed_ratio) * speed_ratio;
-                    list.Add(new FeatPoint { X = num5, Y = num7 });
+                    list.Add(new FeatPoint { X = x * speed_ratio, Y = y * speed_ratio * speed_ratio });
                 }
                 curve.PointInfo = new FeatPointList(list);
             }
@@ -304,7 +301,7 @@ namespace Elnotra.Model
                     {
                         curve.PointInfo = curve.ToPoints(6);
                     }
-                    else if (curve.PointInfo.First<FeatPoint>().X > curve.PointInfo.Last<FeatPoint>().X)
+                    else if (curve.PointInfo.First().X > curve.PointInfo.Last().X)
                     {
                         curve.PointInfo.Reverse();
                     }
@@ -331,12 +328,12 @@ namespace Elnotra.Model
                         FeatPointList pointInfo = curve.PointInfo;
                         if (EqualParaCurveEListHelper.IsShapeC(pointInfo))
                         {
-                            if (pointInfo.First<FeatPoint>().X > pointInfo.Last<FeatPoint>().X)
+                            if (pointInfo.First().X > pointInfo.Last().X)
                             {
                                 pointInfo.Reverse();
                             }
                         }
-                        else if (pointInfo.First<FeatPoint>().Y < pointInfo.Last<FeatPoint>().Y)
+                        else if (pointInfo.First().Y < pointInfo.Last().Y)
                         {
                             pointInfo.Reverse();
                         }
@@ -412,15 +409,15 @@ namespace Elnotra.Model
 
             int IComparer<CombineCurve>.Compare(CombineCurve obj1, CombineCurve obj2)
             {
-                if (Math.Abs((double) (obj1.CurvePara - obj2.CurvePara)) < this.ignoreDis)
+                if (Math.Abs(obj1.CurvePara - obj2.CurvePara) < this.ignoreDis)
                 {
-                    double num = obj1.PointInfo.Select<FeatPoint, double>(x => x.Y).Average();
-                    double num2 = obj2.PointInfo.Select<FeatPoint, double>(x => x.Y).Average();
-                    if (Math.Abs((double) (num - num2)) < 0.01)
+                    double avgY1 = obj1.PointInfo.Select(x => x.Y).Average();
+                    double avgY2 = obj2.PointInfo.Select(x => x.Y).Average();
+                    if (Math.Abs(avgY1 - avgY2) < 0.01)
                     {
                         return 0;
                     }
-                    if (num > num2)
+                    if (avgY1 > avgY2)
                     {
                         return 1;
                     }
@@ -450,7 +447,7 @@ namespace Elnotra.Model
 
             public bool Equals(CombineCurve lhs, CombineCurve rhs)
             {
-                if (Math.Abs((double) (lhs.CurvePara - rhs.CurvePara)) < this.ignoreDis)
+                if (Math.Abs(lhs.CurvePara - rhs.CurvePara) < this.ignoreDis)
                 {
                     return true;
                 }

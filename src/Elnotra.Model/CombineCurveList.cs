@@ -15,7 +15,7 @@ namespace Elnotra.Model
             if (!string.IsNullOrEmpty(strExpressList))
             {
                 string[] strArray = strExpressList.Split(new string[] { "|" }, StringSplitOptions.None);
-                if ((strArray != null) && (strArray.Count<string>() != 0))
+                if ((strArray != null) && (strArray.Count() != 0))
                 {
                     foreach (string str in strArray)
                     {
@@ -88,7 +88,7 @@ namespace Elnotra.Model
             {
                 return null;
             }
-            IEnumerable<string> values = express.Select<CombineCurve, string>(x => x.ToDsString());
+            IEnumerable<string> values = express.Select(x => x.ToDsString());
             return string.Join("|", values);
         }
 
@@ -123,10 +123,10 @@ namespace Elnotra.Model
             boudary_max_y = double.MinValue;
             foreach (CombineCurve setCurve in this)
             {
-                boudary_min_x = Math.Min(boudary_min_x, setCurve.PointInfo.Select<FeatPoint, double>(p => p.X).Min());
-                boudary_max_x = Math.Max(boudary_max_x, setCurve.PointInfo.Select<FeatPoint, double>(p => p.X).Max());
-                boudary_min_y = Math.Min(boudary_min_y, setCurve.PointInfo.Select<FeatPoint, double>(p => p.Y).Min());
-                boudary_max_y = Math.Max(boudary_max_y, setCurve.PointInfo.Select<FeatPoint, double>(p => p.Y).Max());
+                boudary_min_x = Math.Min(boudary_min_x, setCurve.PointInfo.Select(p => p.X).Min());
+                boudary_max_x = Math.Max(boudary_max_x, setCurve.PointInfo.Select(p => p.X).Max());
+                boudary_min_y = Math.Min(boudary_min_y, setCurve.PointInfo.Select(p => p.Y).Min());
+                boudary_max_y = Math.Max(boudary_max_y, setCurve.PointInfo.Select(p => p.Y).Max());
             }
         }
 
@@ -138,10 +138,10 @@ namespace Elnotra.Model
             double max_y = double.MinValue;
             foreach (CombineCurve setCurve in this)
             {
-                min_x = Math.Min(min_x, setCurve.PointInfo.Select<FeatPoint, double>(p => p.X).Min());
-                max_x = Math.Max(max_x, setCurve.PointInfo.Select<FeatPoint, double>(p => p.X).Max());
-                min_y = Math.Min(min_y, setCurve.PointInfo.Select<FeatPoint, double>(p => p.Y).Min());
-                max_y = Math.Max(max_y, setCurve.PointInfo.Select<FeatPoint, double>(p => p.Y).Max());
+                min_x = Math.Min(min_x, setCurve.PointInfo.Select(p => p.X).Min());
+                max_x = Math.Max(max_x, setCurve.PointInfo.Select(p => p.X).Max());
+                min_y = Math.Min(min_y, setCurve.PointInfo.Select(p => p.Y).Min());
+                max_y = Math.Max(max_y, setCurve.PointInfo.Select(p => p.Y).Max());
             }
             return new Boundary(min_x, max_x, min_y, max_y);
         }

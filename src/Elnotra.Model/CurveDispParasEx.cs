@@ -194,9 +194,9 @@ namespace Elnotra.Model
             }
             if (FeatCurveNPSH != null)
             {
-                if ((object)FeatCurveNPSH.CurveExpress is CurveExpressStartLine)
+                if (FeatCurveNPSH.CurveExpress is CurveExpressStartLine)
                 {
-                    curveGroup.CurveExpressNPSH = new CurveExpressStartLine((object)FeatCurveNPSH.CurveExpress as CurveExpressStartLine);
+                    curveGroup.CurveExpressNPSH = new CurveExpressStartLine(FeatCurveNPSH.CurveExpress as CurveExpressStartLine);
                 }
                 else
                 {

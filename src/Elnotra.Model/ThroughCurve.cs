@@ -29,7 +29,7 @@ namespace Elnotra.Model
             else
             {
                 string[] strArray = strPara.Split(new char[] { ',' });
-                if (strArray.Count<string>() < 4)
+                if (strArray.Count() < 4)
                 {
                     this.isNull = true;
                 }
@@ -37,15 +37,15 @@ namespace Elnotra.Model
                 {
                     this.DispTension = float.Parse(strArray[0], CultureInfo.InvariantCulture);
                     this.IsClosed = bool.Parse(strArray[1]);
-                    int num = Convert.ToInt32(strArray[2]);
-                    if (num == 0)
+                    int pointCount = Convert.ToInt32(strArray[2]);
+                    if (pointCount == 0)
                     {
                         this.isNull = true;
                     }
                     else
                     {
                         this.PointInfo = new FeatPointList();
-                        for (int i = 0; i < num; i++)
+                        for (int i = 0; i < pointCount; i++)
                         {
                             this.PointInfo.Add(new FeatPoint { 
                                 X = Convert.ToDouble(strArray[3 + (i * 2)], CultureInfo.InvariantCulture),

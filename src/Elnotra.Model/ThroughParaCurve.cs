@@ -25,7 +25,7 @@ namespace Elnotra.Model
             else
             {
                 string[] strArray = strPara.Split(new char[] { ',' });
-                if (strArray.Count<string>() < 5)
+                if (strArray.Count() < 5)
                 {
                     this.isNull = true;
                 }
@@ -34,15 +34,15 @@ namespace Elnotra.Model
                     this.DispTension = float.Parse(strArray[0], CultureInfo.InvariantCulture);
                     this.IsClosed = bool.Parse(strArray[1]);
                     this.CurvePara = Convert.ToDouble(strArray[2], CultureInfo.InvariantCulture);
-                    int num = Convert.ToInt32(strArray[3]);
-                    if (num == 0)
+                    int pointCount = Convert.ToInt32(strArray[3]);
+                    if (pointCount == 0)
                     {
                         this.isNull = true;
                     }
                     else
                     {
                         this.PointInfo = new FeatPointList();
-                        for (int i = 0; i < num; i++)
+                        for (int i = 0; i < pointCount; i++)
                         {
                             this.PointInfo.Add(new FeatPoint { 
                                 X = Convert.ToDouble(strArray[4 + (i * 2)], CultureInfo.InvariantCulture),
@@ -139,15 +139,15 @@ namespace Elnotra.Model
 
             int IComparer<ThroughParaCurve>.Compare(ThroughParaCurve obj1, ThroughParaCurve obj2)
             {
-                if (Math.Abs((double) (obj1.CurvePara - obj2.CurvePara)) < this.ignoreDis)
+                if (Math.Abs(obj1.CurvePara - obj2.CurvePara) < this.ignoreDis)
                 {
-                    double num = obj1.PointInfo.Select<FeatPoint, double>(x => x.Y).Average();
-                    double num2 = obj2.PointInfo.Select<FeatPoint, double>(x => x.Y).Average();
-                    if (Math.Abs((double) (num - num2)) < 0.01)
+                    double avgY1 = obj1.PointInfo.Select(x => x.Y).Average();
+                    double avgY2 = obj2.PointInfo.Select(x => x.Y).Average();
+                    if (Math.Abs(avgY1 - avgY2) < 0.01)
                     {
                         return 0;
                     }
-                    if (num > num2)
+                    if (avgY1 > avgY2)
                     {
                         return 1;
                     }
@@ -177,7 +177,7 @@ namespace Elnotra.Model
 
             public bool Equals(ThroughParaCurve lhs, ThroughParaCurve rhs)
             {
-                if (Math.Abs((double) (lhs.CurvePara - rhs.CurvePara)) < this.ignoreDis)
+                if (Math.Abs(lhs.CurvePara - rhs.CurvePara) < this.ignoreDis)
                 {
                     return true;
                 }
