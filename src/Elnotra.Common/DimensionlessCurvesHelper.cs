@@ -387,7 +387,7 @@ namespace Elnotra.Common
                     ps.Add(new FeatPoint()
                     {
                         X = point.X,
-                        Y = Math.Round(FitCurveHelper.GetFitPointY((List<FeatPoint>)amendPoints, point.X), 3)
+                        Y = Math.Round(FitCurveHelper.GetFitPointY(amendPoints, point.X), 3)
                     });
                 }
             }

@@ -1076,8 +1076,8 @@ namespace Elnotra.Common
             {
                 return null;
             }
-            List<BezierCurve> cbList1 = BezierCurveHelper.CreateOpenCurves(ToChartPoint((List<FeatPoint>)ptList1).ToArray());
-            List<BezierCurve> cbList2 = BezierCurveHelper.CreateOpenCurves(ToChartPoint((List<FeatPoint>)ptList2).ToArray());
+            List<BezierCurve> cbList1 = BezierCurveHelper.CreateOpenCurves(ToChartPoint(ptList1).ToArray());
+            List<BezierCurve> cbList2 = BezierCurveHelper.CreateOpenCurves(ToChartPoint(ptList2).ToArray());
             int maxCount = Math.Max(ptList1.Count, ptList2.Count);
             double length1 = BezierCurve.CalcLength(cbList1, 50);
             double length2 = BezierCurve.CalcLength(cbList2, 50);
@@ -1224,7 +1224,7 @@ namespace Elnotra.Common
                 for (int posi = _upEtaCurves.Count - 1; posi >= 0; posi--)
                 {
                     CombineCurve tempCurve = _upEtaCurves[posi];
-                    FeatPointList curveInChart = ToChartPoint((List<FeatPoint>)tempCurve.PointInfo);
+                    FeatPointList curveInChart = ToChartPoint(tempCurve.PointInfo);
                     FeatPointList pts = new FeatPointList();
                     pts.Add(ToChartPoint(new FeatPoint(_qhCurveBoundary.MinX, _middlePt.Y)));
                     pts.AddRange(curveInChart.OrderBy(x => x.X));
@@ -1266,7 +1266,7 @@ namespace Elnotra.Common
                 for (int posi = _downEtaCurves.Count - 1; posi >= 0; posi--)
                 {
                     CombineCurve tempCurve = _downEtaCurves[posi];
-                    FeatPointList curveInChart = ToChartPoint((List<FeatPoint>)tempCurve.PointInfo);
+                    FeatPointList curveInChart = ToChartPoint(tempCurve.PointInfo);
                     FeatPointList pts = new FeatPointList();
                     IOrderedEnumerable<FeatPoint> sortCurveInChart = curveInChart.OrderBy(x => x.X);
                     pts.Add(ToChartPoint(new FeatPoint(_qhCurveBoundary.MinX, _qhCurveBoundary.MaxY)));
@@ -1506,7 +1506,7 @@ namespace Elnotra.Common
         public bool CheckPtInInner4CSharp(FeatPoint calcPoint, CombineCurve currentEatCurve)
         {
             FeatPoint calcPointInChart = ToChartPoint(calcPoint);
-            FeatPointList eatCurvePtListChart = ToChartPoint((List<FeatPoint>)currentEatCurve.PointInfo);
+            FeatPointList eatCurvePtListChart = ToChartPoint(currentEatCurve.PointInfo);
             if (currentEatCurve.IsClosed)
             {
                 BezierCurveHelper.CreateCloseCurves(eatCurvePtListChart.ToArray());
@@ -1525,7 +1525,7 @@ namespace Elnotra.Common
         private int CheckIsInEtaCurve(CombineCurve eatCurve, FeatPoint dpChart, out FeatPoint sectPt)
         {
             sectPt = null;
-            FeatPointList eatCurvePtListChart = ToChartPoint((List<FeatPoint>)eatCurve.PointInfo);
+            FeatPointList eatCurvePtListChart = ToChartPoint(eatCurve.PointInfo);
             double space = _chartHeight / 150.0f;
             List<BezierCurve> cbList = null;
 
@@ -1737,7 +1737,7 @@ namespace Elnotra.Common
             IEnumerable<double> xs = orginalPCurve.Select(x => x.X);
             IEnumerable<double> ys = orginalPCurve.Select(y => y.Y);
             FeatPoint middle = new FeatPoint((xs.Min() + xs.Max()) / 2.0f, (ys.Min() + ys.Max()) / 2.0f);
-            List<BezierCurve> bcList = BezierCurveHelper.CreateOpenCurves(((List<FeatPoint>)orginalPCurve).ToArray());
+            List<BezierCurve> bcList = BezierCurveHelper.CreateOpenCurves(orginalPCurve.ToArray());
             FeatPointList curvePoints = new FeatPointList();
             foreach (BezierCurve itemc in bcList)
             {
@@ -1817,7 +1817,7 @@ namespace Elnotra.Common
             IEnumerable<double> xs = orginalPCurve.Select(x => x.X);
             IEnumerable<double> ys = orginalPCurve.Select(y => y.Y);
             FeatPoint middle = new FeatPoint((xs.Min() + xs.Max()) / 2.0f, (ys.Min() + ys.Max()) / 2.0f);
-            List<BezierCurve> bcList = BezierCurveHelper.CreateOpenCurves(((List<FeatPoint>)orginalPCurve).ToArray());
+            List<BezierCurve> bcList = BezierCurveHelper.CreateOpenCurves(orginalPCurve.ToArray());
             FeatPointList curvePoints = new FeatPointList();
             foreach (BezierCurve itemc in bcList)
             {
@@ -2018,8 +2018,8 @@ namespace Elnotra.Common
 
             FeatPoint calcPointInChart = ToChartPoint(calcPoint);
             CurveExpress wrkCurveInChart = ToChartPoint(wrkCurve);
-            FeatPointList smallCrossPt = BezierCurveHelper.GetCrossPoint(ToChartPoint((List<FeatPoint>)smallEtaCurve.PointInfo), wrkCurveInChart);
-            FeatPointList largeCrossPt = BezierCurveHelper.GetCrossPoint(ToChartPoint((List<FeatPoint>)largeEtaCurve.PointInfo), wrkCurveInChart);
+            FeatPointList smallCrossPt = BezierCurveHelper.GetCrossPoint(ToChartPoint(smallEtaCurve.PointInfo), wrkCurveInChart);
+            FeatPointList largeCrossPt = BezierCurveHelper.GetCrossPoint(ToChartPoint(largeEtaCurve.PointInfo), wrkCurveInChart);
             if (smallCrossPt == null || smallCrossPt.Count() == 0 || largeCrossPt == null || largeCrossPt.Count() == 0)
             {
                 return CalcEta_TwoParrelCurve_Up_Any(calcPoint, largeEtaCurve, smallEtaCurve);
@@ -2051,11 +2051,11 @@ namespace Elnotra.Common
                 FeatPointList innerCurve = null;
                 if (cur == num4Loop - 1)
                 {
-                    innerCurve = ToChartPoint((List<FeatPoint>)smallEtaCurve.PointInfo);
+                    innerCurve = ToChartPoint(smallEtaCurve.PointInfo);
                 }
                 else if (cur == 0)
                 {
-                    innerCurve = ToChartPoint((List<FeatPoint>)largeEtaCurve.PointInfo);
+                    innerCurve = ToChartPoint(largeEtaCurve.PointInfo);
                 }
                 else
                 {
@@ -2152,8 +2152,8 @@ namespace Elnotra.Common
 
             FeatPoint calcPointInChart = ToChartPoint(calcPoint);
             CurveExpress wrkCurveInChart = ToChartPoint(wrkCurve);
-            FeatPointList smallCrossPt = BezierCurveHelper.GetCrossPoint(ToChartPoint((List<FeatPoint>)smallEtaCurve.PointInfo), wrkCurveInChart);
-            FeatPointList largeCrossPt = BezierCurveHelper.GetCrossPoint(ToChartPoint((List<FeatPoint>)largeEtaCurve.PointInfo), wrkCurveInChart);
+            FeatPointList smallCrossPt = BezierCurveHelper.GetCrossPoint(ToChartPoint(smallEtaCurve.PointInfo), wrkCurveInChart);
+            FeatPointList largeCrossPt = BezierCurveHelper.GetCrossPoint(ToChartPoint(largeEtaCurve.PointInfo), wrkCurveInChart);
             if (smallCrossPt == null || smallCrossPt.Count() == 0 || largeCrossPt == null || largeCrossPt.Count() == 0)
             {
                 return CalcEta_TwoParrelCurve_Down_Any(calcPoint, largeEtaCurve, smallEtaCurve);
@@ -2188,11 +2188,11 @@ namespace Elnotra.Common
                 FeatPointList innerCurve = null;
                 if (cur == num4Loop - 1)
                 {
-                    innerCurve = ToChartPoint((List<FeatPoint>)smallEtaCurve.PointInfo);
+                    innerCurve = ToChartPoint(smallEtaCurve.PointInfo);
                 }
                 else if (cur == 0)
                 {
-                    innerCurve = ToChartPoint((List<FeatPoint>)largeEtaCurve.PointInfo);
+                    innerCurve = ToChartPoint(largeEtaCurve.PointInfo);
                 }
                 else
                 {
@@ -2404,7 +2404,7 @@ namespace Elnotra.Common
                         FeatPointList tempPointList = null;
                         if (cur == num4Loop - 1)
                         {
-                            tempPointList = ToChartPoint((List<FeatPoint>)afterCurve.PointInfo);
+                            tempPointList = ToChartPoint(afterCurve.PointInfo);
                         }
                         else
                         {
@@ -2669,7 +2669,7 @@ namespace Elnotra.Common
                 for (int posi = _upEtaCurves.Count - 1; posi >= 0; posi--)
                 {
                     CombineCurve tempCurve = _upEtaCurves[posi];
-                    FeatPointList curveInChart = ToChartPoint((List<FeatPoint>)tempCurve.PointInfo);
+                    FeatPointList curveInChart = ToChartPoint(tempCurve.PointInfo);
                     FeatPointList pts = new FeatPointList();
                     pts.Add(ToChartPoint(new FeatPoint(_qhCurveBoundary.MinX, _middlePt.Y)));
                     pts.AddRange(curveInChart.OrderBy(x => x.X));
@@ -2704,7 +2704,7 @@ namespace Elnotra.Common
                 for (int posi = _downEtaCurves.Count - 1; posi >= 0; posi--)
                 {
                     CombineCurve tempCurve = _downEtaCurves[posi];
-                    FeatPointList curveInChart = ToChartPoint((List<FeatPoint>)tempCurve.PointInfo);
+                    FeatPointList curveInChart = ToChartPoint(tempCurve.PointInfo);
                     FeatPointList pts = new FeatPointList();
                     IOrderedEnumerable<FeatPoint> sortCurveInChart = curveInChart.OrderBy(x => x.X);
                     pts.Add(ToChartPoint(new FeatPoint(_qhCurveBoundary.MinX, _qhCurveBoundary.MaxY)));

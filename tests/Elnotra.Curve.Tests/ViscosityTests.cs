@@ -6,7 +6,7 @@ using Xunit;
 namespace Elnotra.Curve.Tests
 {
     /// <summary>
-    /// 粘度换算(任务13)
+    /// 粘度换算
     /// </summary>
     public class ViscosityTests
     {

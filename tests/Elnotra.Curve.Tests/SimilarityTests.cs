@@ -8,9 +8,9 @@ using Xunit;
 namespace Elnotra.Curve.Tests
 {
     /// <summary>
-    /// 任务10-12, 14-17: 相似换算、参考切割曲线、NPSH换算、无因次曲线、曲线修正、等效率线、串并联
+    /// 相似换算、参考切割曲线、NPSH换算、无因次曲线、曲线修正、等效率线、串并联
     /// </summary>
-    public class SimilarityJobsTests
+    public class SimilarityTests
     {
         static readonly FeatPoint Duty = new FeatPoint(90, 36);
 
@@ -35,7 +35,7 @@ namespace Elnotra.Curve.Tests
             return list;
         }
 
-        // ---- 任务10: 相似换算 ----
+        // ---- 相似换算 ----
 
         [Fact]
         public void SpeedLaw_FindsSpeedOnParabola_AndCurvesPassDuty()
@@ -111,7 +111,7 @@ namespace Elnotra.Curve.Tests
             Assert.Null(SimularHelper.GetCalculater((MelvetiaSpectrumParas)null));
         }
 
-        // ---- 任务11: 参考切割曲线 ----
+        // ---- 参考切割曲线 ----
 
         [Fact]
         public void CutCurveList_SortsAndRoundTripsText()
@@ -165,7 +165,7 @@ namespace Elnotra.Curve.Tests
             Assert.Equal(h190, calc.GetSimuCurveQH(list[0].CurveExpressQH, 210, list[1].CurveExpressQH, 190, 190, eSimuJudgeMethod.插值计算).GetFitPointY(50), 9);
         }
 
-        // ---- 任务12: NPSH换算 ----
+        // ---- NPSH换算 ----
 
         [Fact]
         public void Npsh_AtNewDiameter()
@@ -190,7 +190,7 @@ namespace Elnotra.Curve.Tests
             Assert.Same(max, SimularHelper.GetSimuPointNPSH(max, null, 0.5));
         }
 
-        // ---- 任务14: 由比转速生成曲线, 三点修正 ----
+        // ---- 由比转速生成曲线, 三点修正 ----
 
         [Fact]
         public void Dimensionless_CurvesThroughRatedPoint()
@@ -239,7 +239,7 @@ namespace Elnotra.Curve.Tests
             Assert.Null(DimensionlessCurvesBy3PtHelper.CreateCurveQH(PumpData.QH(), fix, min, max, rated));
         }
 
-        // ---- 任务15: 过给定点修正曲线 ----
+        // ---- 过给定点修正曲线 ----
 
         [Fact]
         public void Amend_ThroughGivenPoints()
@@ -263,7 +263,7 @@ namespace Elnotra.Curve.Tests
             Assert.Null(AmendCurveHelper.ByTwoPointY1(PumpData.QH().Take(2).ToList(), min, fix, max));
         }
 
-        // ---- 任务16: 等效率线 ----
+        // ---- 等效率线 ----
 
         static CombineCurveList EqualEfficiencyLines(MelvetiaCurveGroupExpress g, SimuBaseCalculater calc)
         {
@@ -318,7 +318,7 @@ namespace Elnotra.Curve.Tests
             Assert.Equal(5, EqualParaCurveEListHelper.GetBoudaryCurveIndex(g, g180, flipped, new FeatPoint(107, 39)));
             // C形线外侧的直线自下而上给出
             var up = new List<FeatPoint> { new FeatPoint(420, 2), new FeatPoint(410, 5), new FeatPoint(400, 8), new FeatPoint(390, 11), new FeatPoint(380, 14) };
-            var withC = new CombineCurveList { new CombineCurve(65, up, false, 0.5f), ChartJobsTests.EtaC()[0] };
+            var withC = new CombineCurveList { new CombineCurve(65, up, false, 0.5f), ChartTests.EtaC()[0] };
             Assert.Equal(0, EqualParaCurveEListHelper.GetBoudaryCurveIndex(g, g, withC, new FeatPoint(480, 13)));
 
             CombineCurveList large, middle, small;
@@ -329,7 +329,7 @@ namespace Elnotra.Curve.Tests
             Assert.All(large, l => Assert.True(l.PointInfo.Average(p => p.Y) > small.Last().PointInfo.Average(p => p.Y)));
         }
 
-        // ---- 任务17: 串联与并联 ----
+        // ---- 串联与并联 ----
 
         [Fact]
         public void TwoEqualPumps_ParallelDoublesFlow_SeriesDoublesHead()

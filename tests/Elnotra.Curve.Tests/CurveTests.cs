@@ -10,9 +10,9 @@ using Xunit;
 namespace Elnotra.Curve.Tests
 {
     /// <summary>
-    /// 任务1-9: 曲线拟合、文本格式、公式、折线、NPSH、单位、变速、曲线组、效率与功率
+    /// 曲线拟合、文本格式、公式、折线、NPSH、单位、变速、曲线组、效率与功率
     /// </summary>
-    public class CurveJobsTests
+    public class CurveTests
     {
         static readonly double[] Qs = PumpData.QH().Select(p => p.X).ToArray();
         static readonly double[] Hs = PumpData.QH().Select(p => p.Y).ToArray();
@@ -26,7 +26,7 @@ namespace Elnotra.Curve.Tests
             };
         }
 
-        // ---- 任务1: 拟合与求值 ----
+        // ---- 拟合与求值 ----
 
         [Fact]
         public void Fit_ConicAndFourM_AreLeastSquaresPolynomials()
@@ -131,7 +131,7 @@ namespace Elnotra.Curve.Tests
             Assert.Equal(y, cubic.GetFitPointY(30), 9);
         }
 
-        // ---- 任务2: 文本格式 ----
+        // ---- 文本格式 ----
 
         [Fact]
         public void CurveText_RoundTrips()
@@ -174,7 +174,7 @@ namespace Elnotra.Curve.Tests
             Assert.Equal(list[0].GetFitPointY(125), fit[0].FitPoints.Last().Y, 3);
         }
 
-        // ---- 任务3: 公式文本与图片 ----
+        // ---- 公式文本与图片 ----
 
         [Fact]
         public void CurveFunction_TextAndImage()
@@ -199,7 +199,7 @@ namespace Elnotra.Curve.Tests
             }
         }
 
-        // ---- 任务4: 折线求值 ----
+        // ---- 折线求值 ----
 
         [Fact]
         public void Polyline_InterpolatesAndFindsExtremes()
@@ -226,7 +226,7 @@ namespace Elnotra.Curve.Tests
             Assert.Equal(130, pts.Last().X);
         }
 
-        // ---- 任务5: 带起始线的NPSH曲线 ----
+        // ---- 带起始线的NPSH曲线 ----
 
         [Fact]
         public void Npsh_StartLineIsFlat_ThenFollowsFit()
@@ -253,7 +253,7 @@ namespace Elnotra.Curve.Tests
             Assert.Equal(FitCurveHelper.GetFitPointY4Npsh(npsh, 90), FitCurveHelper.GetFitPointY4Npsh(back, 90), 3);
         }
 
-        // ---- 任务6: 流量单位 ----
+        // ---- 流量单位 ----
 
         [Fact]
         public void FlowUnits_ConvertCurvesAndPoints()
@@ -280,7 +280,7 @@ namespace Elnotra.Curve.Tests
             Assert.Same(pts, MelvetiaFeatCurveHelper.toStdUnit(UnitQ.M3H, UnitH.M, pts));
         }
 
-        // ---- 任务7: 变速与50Hz->60Hz ----
+        // ---- 变速与50Hz->60Hz ----
 
         [Fact]
         public void SpeedChange_FollowsAffinityLaws()
@@ -320,7 +320,7 @@ namespace Elnotra.Curve.Tests
             Assert.Equal(grp.CurveExpressQP.GetFitPointY(100) * r * r * r, noQE.CurveExpressQP.GetFitPointY(50), 6);
         }
 
-        // ---- 任务8: 曲线组 ----
+        // ---- 曲线组 ----
 
         [Fact]
         public void CurveGroup_FromGroupPoints_TextAndCompare()
@@ -358,7 +358,7 @@ namespace Elnotra.Curve.Tests
             Assert.Equal(150, group.CurveExpressQE.RangeMax);
         }
 
-        // ---- 任务9: 由扬程与功率求效率, 由扬程与效率求功率 ----
+        // ---- 由扬程与功率求效率, 由扬程与效率求功率 ----
 
         [Fact]
         public void Efficiency_FromHeadAndPower()

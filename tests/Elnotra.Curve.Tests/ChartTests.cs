@@ -12,9 +12,9 @@ using Xunit;
 namespace Elnotra.Curve.Tests
 {
     /// <summary>
-    /// 任务18-27: Bezier曲线、单调性、抛物线与管路曲线、型谱、缩略图、轴流泵选型、曲线文件、显示曲线、变频参数、等参数曲线
+    /// Bezier曲线、单调性、抛物线与管路曲线、型谱、缩略图、轴流泵选型、曲线文件、显示曲线、变频参数、等参数曲线
     /// </summary>
-    public class ChartJobsTests
+    public class ChartTests
     {
         static readonly FeatPoint Duty = new FeatPoint(90, 36);
 
@@ -61,7 +61,7 @@ namespace Elnotra.Curve.Tests
             return new MelvetiaSpectrumParas { ID = 7, SpectrumType = 1, CalculateType = 1, RangeMinQ = 60, RangeMaxQ = 110, ChangeMin = 190 };
         }
 
-        // ---- 任务18: Bezier曲线 ----
+        // ---- Bezier曲线 ----
 
         [Fact]
         public void Bezier_OpenChain_PassesPointsAndCuts()
@@ -120,7 +120,7 @@ namespace Elnotra.Curve.Tests
             Assert.False(quad.GetSectPointYByX(3, out y));
         }
 
-        // ---- 任务19: 单调性与驼峰 ----
+        // ---- 单调性与驼峰 ----
 
         [Fact]
         public void Monotonicity_AndHumpCut()
@@ -135,7 +135,7 @@ namespace Elnotra.Curve.Tests
             Assert.Equal(eMonotonicity.Decrease, MonotonicityHelper.CheckY(cut));
         }
 
-        // ---- 任务20: 抛物线与管路特性曲线 ----
+        // ---- 抛物线与管路特性曲线 ----
 
         [Fact]
         public void Parabolas_ThroughOriginAndPoint()
@@ -179,7 +179,7 @@ namespace Elnotra.Curve.Tests
             Assert.Equal(equipSect.X, equip.CurveInfo.Last().X, 9);
         }
 
-        // ---- 任务21: 型谱 ----
+        // ---- 型谱 ----
 
         [Fact]
         public void Spectrum_BoundaryShapeAndInner()
@@ -270,7 +270,7 @@ namespace Elnotra.Curve.Tests
             Assert.Equal(-1, new DjpSpectrumShapeExList.Comparer(DjpSpectrumShapeExList.SortType.LeftBotton).Compare(left, right));
         }
 
-        // ---- 任务22: 型谱缩略图 ----
+        // ---- 型谱缩略图 ----
 
         [Fact]
         public void Thumbnail_DrawsCurveAndDesignPoint()
@@ -314,7 +314,7 @@ namespace Elnotra.Curve.Tests
             return n;
         }
 
-        // ---- 任务23: 轴流泵(叶片角度)选型 ----
+        // ---- 轴流泵(叶片角度)选型 ----
 
         [Fact]
         public void AxialPump_DesignPoint_GivesAngleCurveEfficiencyPower()
@@ -393,7 +393,7 @@ namespace Elnotra.Curve.Tests
             Assert.Equal(70, e, 9);
         }
 
-        // ---- 任务24: 保存曲线文件 ----
+        // ---- 保存曲线文件 ----
 
         [Fact]
         public void CurveFile_SavesGb2312Xml_WithCurveValues()
@@ -425,7 +425,7 @@ namespace Elnotra.Curve.Tests
             }
         }
 
-        // ---- 任务25: 图表显示曲线 ----
+        // ---- 图表显示曲线 ----
 
         [Fact]
         public void ChartCurveGroup_FromGroupAndBack()
@@ -446,7 +446,7 @@ namespace Elnotra.Curve.Tests
             Assert.Equal(0, new CurveDispParasEx { CurvePara = "abc" }.GetCurveDoublePara());
         }
 
-        // ---- 任务26: 变频曲线参数 ----
+        // ---- 变频曲线参数 ----
 
         [Fact]
         public void FrequencyParas_TextRoundTrip()
@@ -467,7 +467,7 @@ namespace Elnotra.Curve.Tests
             Assert.Null(new FrequenceCurveParas("a::b").Name);
         }
 
-        // ---- 任务27: 等参数曲线 ----
+        // ---- 等参数曲线 ----
 
         [Fact]
         public void EqualParaCurves_TextCloneSortAndRead()
