@@ -57,13 +57,11 @@ namespace Elnotra.Common
             if (express == null || express.IsNull) return null;
             if (express is CurveExpressStartLine)
             {
-                var noneDimFun = FitCurveHelper.GetFitPoints(express as CurveExpressStartLine, point_number);
-                return noneDimFun;                                
+                return FitCurveHelper.GetFitPoints(express as CurveExpressStartLine, point_number);
             }
             else
             {
-                var noneDimFun = FitCurveHelper.GetFitPoints(express, point_number);
-                return noneDimFun;                
+                return FitCurveHelper.GetFitPoints(express, point_number);
             }
         }
         public static string ToCurveFunction(CurveExpress express, string xName = "Q")

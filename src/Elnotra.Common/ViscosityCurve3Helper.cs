@@ -90,11 +90,7 @@ namespace Elnotra.Common
             double qmin = WaterCurveGrp.CurveExpressQH.RangeMin;
 
             double q_viscous = 0;
-            double h_viscous = 0;
-            double e_viscous = 0;
-            double p_viscous = 0;
 
-            double q_water = 0;
             double h_water = 0;
             double e_water = 0;
 
@@ -116,18 +112,18 @@ namespace Elnotra.Common
                 h_water = nlineH.GetFitPointY(q_viscous);
                 e_water = nlineE.GetFitPointY(q_viscous);
 
-                //比转速
-                double n_s = 1;
+                //扬程系数
+                double kh = 1;
                 double qhRatio = q_viscous / ratedQ;
                 if (qhRatio <= 0.8)
-                    n_s = visCorCoeff.KH_Q06 + (qhRatio - 0.6) * (visCorCoeff.KH_Q08 - visCorCoeff.KH_Q06) / (0.8 - 0.6);
+                    kh = visCorCoeff.KH_Q06 + (qhRatio - 0.6) * (visCorCoeff.KH_Q08 - visCorCoeff.KH_Q06) / (0.8 - 0.6);
                 else if (qhRatio >= 1)
-                    n_s = visCorCoeff.KH_Q10 + (qhRatio - 1) * (visCorCoeff.KH_Q12 - visCorCoeff.KH_Q10) / (1.2 - 1.0);
+                    kh = visCorCoeff.KH_Q10 + (qhRatio - 1) * (visCorCoeff.KH_Q12 - visCorCoeff.KH_Q10) / (1.2 - 1.0);
                 else
-                    n_s = visCorCoeff.KH_Q08 + (qhRatio - 0.8) * (visCorCoeff.KH_Q10 - visCorCoeff.KH_Q08) / (1.0 - 0.8);
+                    kh = visCorCoeff.KH_Q08 + (qhRatio - 0.8) * (visCorCoeff.KH_Q10 - visCorCoeff.KH_Q08) / (1.0 - 0.8);
 
                 q_viscous_amend = visCorCoeff.KQ * q_viscous;
-                h_viscous_amend = n_s * h_water;
+                h_viscous_amend = kh * h_water;
 
                 QH.Add(new FeatPoint(q_viscous_amend, h_viscous_amend));
 
@@ -148,10 +144,10 @@ namespace Elnotra.Common
             q_viscous = qmax;
             e_water = nlineE.GetFitPointY(qmax);
             h_water = nlineH.GetFitPointY(qmax);
-            double n_s_qmax = visCorCoeff.KH_Q10 + (qmax / ratedQ - 1) * (visCorCoeff.KH_Q12 - visCorCoeff.KH_Q10) / (1.2 - 1.0);
+            double kh_qmax = visCorCoeff.KH_Q10 + (qmax / ratedQ - 1) * (visCorCoeff.KH_Q12 - visCorCoeff.KH_Q10) / (1.2 - 1.0);
 
             q_viscous_amend = visCorCoeff.KQ * q_viscous;
-            h_viscous_amend = n_s_qmax * h_water;
+            h_viscous_amend = kh_qmax * h_water;
             e_viscous_amend = visCorCoeff.KE * e_water;
             p_viscous_amend = PumpParaHelper.CalculateP(q_viscous_amend, h_viscous_amend, e_viscous_amend, Density);
             QH.Add(new FeatPoint(q_viscous_amend, h_viscous_amend));
