@@ -362,8 +362,8 @@ namespace Elnotra.Common
             double aH = oldPoints[0].Y;
             double targetH = (double)K0 * ratedParas.H;
 
-            int legacyCount = 3;
-            List<FeatPoint> keepPoints = oldPoints.GetRange(legacyCount, oldPoints.Count - legacyCount);
+            int dropCount = 3;
+            List<FeatPoint> keepPoints = oldPoints.GetRange(dropCount, oldPoints.Count - dropCount);
             keepPoints.Insert(0, new FeatPoint(0, aH));
 
             FeatPointList newPointsFits = FitCurveHelper.GetFitPoints(keepPoints, oldPoints.Count);
@@ -406,11 +406,11 @@ namespace Elnotra.Common
 
         private static List<FeatPoint> AmendPointQE(List<FeatPoint> pointsQE)
         {
-            int legacyCount = 5;
-            List<FeatPoint> keepPoints = pointsQE.GetRange(legacyCount, pointsQE.Count - legacyCount);
+            int dropCount = 5;
+            List<FeatPoint> keepPoints = pointsQE.GetRange(dropCount, pointsQE.Count - dropCount);
             keepPoints.Insert(0, new FeatPoint(0, 0));
             CurveExpress curveExpress = CurveExpressConver.ToParameter(keepPoints);
-            for (int i = 1; i < legacyCount; i++)
+            for (int i = 1; i < dropCount; i++)
             {
                 keepPoints.Insert(i, new FeatPoint(pointsQE[i].X, FitCurveHelper.GetFitPointY(curveExpress, pointsQE[i].X)));
             }

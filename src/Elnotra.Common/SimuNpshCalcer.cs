@@ -264,34 +264,34 @@ namespace Elnotra.Common
 
         private CurveExpress TrimMaxFlow(CurveExpress curve)
         {
-            CurveExpress placeholderCurve = new CurveExpress(curve);
+            CurveExpress trimmedCurve = new CurveExpress(curve);
 
             if (_maxFlow < 1)
             {
-                return placeholderCurve;
+                return trimmedCurve;
             }
-            if (placeholderCurve.RangeMax > _maxFlow)
+            if (trimmedCurve.RangeMax > _maxFlow)
             {
-                placeholderCurve.RangeMax = _maxFlow;
+                trimmedCurve.RangeMax = _maxFlow;
             }
 
-            return placeholderCurve;
+            return trimmedCurve;
         }
 
         private CurveExpressStartLine TrimMaxFlow(CurveExpressStartLine curve)
         {
-            CurveExpressStartLine placeholderCurve = new CurveExpressStartLine(curve);
+            CurveExpressStartLine trimmedCurve = new CurveExpressStartLine(curve);
 
             if (_maxFlow < 1)
             {
-                return placeholderCurve;
+                return trimmedCurve;
             }
-            if (placeholderCurve.RangeMax > _maxFlow)
+            if (trimmedCurve.RangeMax > _maxFlow)
             {
-                placeholderCurve.RangeMax = _maxFlow;
+                trimmedCurve.RangeMax = _maxFlow;
             }
 
-            return placeholderCurve;
+            return trimmedCurve;
         }
 
         private List<FeatPoint> CalcSimuPointRatio(List<FeatPoint> PointsNPSHmax, List<FeatPoint> PointsNPSHmin)
