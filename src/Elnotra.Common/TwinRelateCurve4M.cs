@@ -100,9 +100,9 @@ namespace Elnotra.Common
             double interval = (xMax - xMin) / (pointNumber - 1);
             if (interval < 0.0001) return null;
             FeatPointList retList = new FeatPointList();
-            for (int Ii = 0; Ii < pointNumber; Ii++)
+            for (int i = 0; i < pointNumber; i++)
             {
-                double x = interval * Ii + xMin;
+                double x = interval * i + xMin;
                 double y = fitCurve.GetFitPointY(x);
                 retList.Add(new FeatPoint(x, y));
             }
@@ -121,9 +121,9 @@ namespace Elnotra.Common
             double xMin = xx.Min();
             double interval = (xx.Max() - xMin) / (pointNumber - 1);            
             FeatPoint retPoint = new FeatPoint(0,0);
-            for (int Ii = 0; Ii < pointNumber; Ii++)
+            for (int i = 0; i < pointNumber; i++)
             {
-                var x = interval * Ii + xMin;
+                var x = interval * i + xMin;
                 var y = fitCurve.GetFitPointY(x);
                 if (retPoint.Y < y)
                 {
@@ -147,9 +147,9 @@ namespace Elnotra.Common
             double xMin = xx.Min();
             double interval = (xx.Max() - xMin) / (pointNumber - 1);
             FeatPoint retPoint = new FeatPoint(0, 0);
-            for (int Ii = 0; Ii < pointNumber; Ii++)
+            for (int i = 0; i < pointNumber; i++)
             {
-                var x = interval * Ii + xMin;
+                var x = interval * i + xMin;
                 var y = fitCurve.GetFitPointY(x);
                 if (retPoint.Y < y)
                 {
@@ -202,9 +202,9 @@ namespace Elnotra.Common
                 TwinRelateCurve4M fitCurve = new TwinRelateCurve4M(express);
                 double intervalD = (xMax - xMinD) / (pointNumber - 1);
                 if (intervalD < 0.0001) return null;
-                for (int Ii = 0; Ii < pointNumber; Ii++)
+                for (int i = 0; i < pointNumber; i++)
                 {
-                    double x = intervalD * Ii + xMinD;
+                    double x = intervalD * i + xMinD;
                     double y = fitCurve.GetFitPointY(x);
                     pointInfo0.Add(new FeatPoint(x, y));
                 }
@@ -214,9 +214,9 @@ namespace Elnotra.Common
             TwinRelateCurve4M fitCurve0 = new TwinRelateCurve4M(express);
             double interval = (xMax - xMin) / (pointNumber - 1);
             if (interval < 0.0001) return null;
-            for (int Ii = 0; Ii < pointNumber; Ii++)
+            for (int i = 0; i < pointNumber; i++)
             {
-                double x = interval * Ii + xMin;
+                double x = interval * i + xMin;
                 double y = fitCurve0.GetFitPointY(x);
                 pointInfo0.Add(new FeatPoint(x, y));
             }
