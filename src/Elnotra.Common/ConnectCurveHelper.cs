@@ -139,8 +139,8 @@ namespace Elnotra.Common
                     {
                         separatePointsQH.Add(new FeatPoint(xTemp, yTemp));
                     }
-                    yTemp += step;
                 }
+                yTemp += step;
             }
             if (separatePointsQH.Count < 3)
             {

@@ -628,7 +628,7 @@ namespace Elnotra.Common
             }
             catch
             {
-                return GetFitPoints(pointInfo);
+                return GetFitPoints(pointInfo, fitType, point_number);
             }
         }
 

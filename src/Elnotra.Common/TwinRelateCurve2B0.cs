@@ -117,7 +117,7 @@ namespace Elnotra.Common
             {
                 return null;
             }
-            if (pointNumber < 1)
+            if (pointNumber < 2)
             {
                 pointNumber = 12;
             }

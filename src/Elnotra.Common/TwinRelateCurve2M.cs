@@ -99,7 +99,7 @@ namespace Elnotra.Common
             TwinRelateCurve2M curve = new TwinRelateCurve2M(express);
 
 
-            if (pointNumber < 1)
+            if (pointNumber < 2)
             {
                 pointNumber = 12;
             }
@@ -224,7 +224,7 @@ namespace Elnotra.Common
             }
 
 
-            if (pointNumber < 1)
+            if (pointNumber < 2)
             {
                 pointNumber = 12;
             }
@@ -253,7 +253,7 @@ namespace Elnotra.Common
             double step = (xs.Max() - min) / (pointNumber - 1);
 
 
-            FeatPoint point = new FeatPoint(0, 0);
+            FeatPoint point = new FeatPoint(0, double.MinValue);
 
             for (int i = 0; i < pointNumber; i++)
             {
@@ -279,7 +279,7 @@ namespace Elnotra.Common
                 return null;
             }
 
-            if (pointNumber < 1)
+            if (pointNumber < 2)
             {
                 pointNumber = 12;
             }
@@ -314,7 +314,7 @@ namespace Elnotra.Common
             double step = (xs.Max() - min) / (pointNumber - 1);
 
 
-            FeatPoint point = new FeatPoint(0, 0);
+            FeatPoint point = new FeatPoint(0, double.MinValue);
 
             for (int i = 0; i < pointNumber; i++)
             {
@@ -339,7 +339,7 @@ namespace Elnotra.Common
                 return null;
             }
 
-            if (pointNumber < 1)
+            if (pointNumber < 2)
             {
                 pointNumber = 12;
             }
@@ -372,7 +372,7 @@ namespace Elnotra.Common
             double step = (xs.Max() - min) / (pointNumber - 1);
 
 
-            FeatPoint point = new FeatPoint(0, 0);
+            FeatPoint point = new FeatPoint(0, double.MinValue);
 
             for (int i = 0; i < pointNumber; i++)
             {

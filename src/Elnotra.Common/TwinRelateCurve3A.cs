@@ -112,7 +112,7 @@ namespace Elnotra.Common
                 return null;
             }
             spline1d.spline1dinterpolant curve = GetInterpolant(express);
-            if (pointNumber < 1)
+            if (pointNumber < 2)
             {
                 pointNumber = 12;
             }
@@ -143,7 +143,7 @@ namespace Elnotra.Common
                 return null;
             }
 
-            if (pointNumber < 1)
+            if (pointNumber < 2)
             {
                 pointNumber = 12;
             }
@@ -184,6 +184,7 @@ namespace Elnotra.Common
                     }
                     return lst;
                 }
+                return null;
             }
            
 
@@ -213,7 +214,7 @@ namespace Elnotra.Common
             {
                 return GetFitPoints(express, xMin, xMax, pointNumber);
             }
-            if (pointNumber < 1)
+            if (pointNumber < 2)
             {
                 pointNumber = 12;
             }
@@ -327,7 +328,7 @@ namespace Elnotra.Common
             {
                 return null;
             }
-            if (pointNumber < 1)
+            if (pointNumber < 2)
             {
                 pointNumber = 12;
             }
@@ -348,7 +349,7 @@ namespace Elnotra.Common
             double xMin = x.Min();
             double space = (x.Max() - xMin) / (pointNumber - 1);
 
-            FeatPoint currentMax = new FeatPoint(0, 0);
+            FeatPoint currentMax = new FeatPoint(0, double.MinValue);
 
             for (int i = 0; i < pointNumber; i++)
             {
@@ -369,7 +370,7 @@ namespace Elnotra.Common
             {
                 return null;
             }
-            if (pointNumber < 1)
+            if (pointNumber < 2)
             {
                 pointNumber = 12;
             }
@@ -395,7 +396,7 @@ namespace Elnotra.Common
             double xMin = x.Min();
             double space = (x.Max() - xMin) / (pointNumber - 1);
 
-            FeatPoint currentMax = new FeatPoint(0, 0);
+            FeatPoint currentMax = new FeatPoint(0, double.MinValue);
 
             for (int i = 0; i < pointNumber; i++)
             {
@@ -416,7 +417,7 @@ namespace Elnotra.Common
             {
                 return null;
             }
-            if (pointNumber < 1)
+            if (pointNumber < 2)
             {
                 pointNumber = 12;
             }
@@ -442,7 +443,7 @@ namespace Elnotra.Common
             double xMin = x.Min();
             double space = (x.Max() - xMin) / (pointNumber - 1);
 
-            FeatPoint currentMax = new FeatPoint(0, 0);
+            FeatPoint currentMax = new FeatPoint(0, double.MinValue);
 
             for (int i = 0; i < pointNumber; i++)
             {

@@ -76,7 +76,7 @@ namespace Elnotra.Common
             }
             TwinRelateCurve3M fitTrait = new TwinRelateCurve3M(express);
 
-            if (pointNumber < 1)
+            if (pointNumber < 2)
             {
                 pointNumber = 12;
             }
@@ -110,7 +110,7 @@ namespace Elnotra.Common
             {
                 return null;
             }
-            if (pointNumber < 1)
+            if (pointNumber < 2)
             {
                 pointNumber = 12;
             }
@@ -172,7 +172,7 @@ namespace Elnotra.Common
             {
                 return null;
             }
-            if (pointNumber < 1)
+            if (pointNumber < 2)
             {
                 pointNumber = 12;
             }
@@ -192,7 +192,7 @@ namespace Elnotra.Common
 
             double dMinValue = xInfo.Min();
             double dMaxValue = (xInfo.Max() - dMinValue) / (pointNumber - 1);
-            FeatPoint maxPoint = new FeatPoint(0, 0);
+            FeatPoint maxPoint = new FeatPoint(0, double.MinValue);
             for (int k = 0; k < pointNumber; k++)
             {
                 double dStepX = dMinValue + dMaxValue * k;
@@ -212,7 +212,7 @@ namespace Elnotra.Common
             {
                 return null;
             }
-            if (pointNumber < 1)
+            if (pointNumber < 2)
             {
                 pointNumber = 12;
             }
@@ -226,12 +226,16 @@ namespace Elnotra.Common
                 return null;
             }
             FeatPointList pointsInfoList = GetFitPoints(express, pointNumber);
+            if (pointsInfoList == null)
+            {
+                return null;
+            }
             // 通过散点构造差值函数 x,y;
             double[] xInfo = pointsInfoList.Select(p => p.X).ToArray();
             double[] yInfo = pointsInfoList.Select(p => p.Y).ToArray();
             double dMinValue = xInfo.Min();
             double dMaxValue = (xInfo.Max() - dMinValue) / (pointNumber - 1);
-            FeatPoint maxPoint = new FeatPoint(0, 0);
+            FeatPoint maxPoint = new FeatPoint(0, double.MinValue);
             for (int k = 0; k < pointNumber; k++)
             {
                 double dStepX = dMinValue + dMaxValue * k;

@@ -95,7 +95,7 @@ namespace Elnotra.Common
             if (express == null) return null;
 
             TwinRelateCurve4M fitCurve = new TwinRelateCurve4M(express);
-            if (pointNumber < 1) pointNumber = 12;
+            if (pointNumber < 2) pointNumber = 12;
             if (pointNumber > 10000) pointNumber = 10000;
             double interval = (xMax - xMin) / (pointNumber - 1);
             if (interval < 0.0001) return null;
@@ -111,8 +111,8 @@ namespace Elnotra.Common
 
         public static FeatPoint GetMaxPoint(List<FeatPoint> pointsInfoList, int pointNumber = 200)
         {
-            if (pointsInfoList == null || pointsInfoList.Count() < 4) return null;            
-            if (pointNumber < 1) pointNumber = 12;
+            if (pointsInfoList == null || pointsInfoList.Count() < 5) return null;            
+            if (pointNumber < 2) pointNumber = 12;
             if (pointNumber > 10000) pointNumber = 10000;
             var fitCurve = new TwinRelateCurve4M(pointsInfoList);
             if (fitCurve == null) return null;
@@ -120,7 +120,7 @@ namespace Elnotra.Common
             var yy = pointsInfoList.Select(p=>p.Y).ToArray();
             double xMin = xx.Min();
             double interval = (xx.Max() - xMin) / (pointNumber - 1);            
-            FeatPoint retPoint = new FeatPoint(0,0);
+            FeatPoint retPoint = new FeatPoint(0, double.MinValue);
             for (int i = 0; i < pointNumber; i++)
             {
                 var x = interval * i + xMin;
@@ -137,16 +137,17 @@ namespace Elnotra.Common
         public static FeatPoint GetMaxPoint(CurveExpress express, int pointNumber = 200)
         {
             if (express == null) return null;
-            if (pointNumber < 1) pointNumber = 12;
+            if (pointNumber < 2) pointNumber = 12;
             if (pointNumber > 10000) pointNumber = 10000;
             var fitCurve = new TwinRelateCurve4M(express);
             if (fitCurve == null) return null;
             var pp = GetFitPoints(express, pointNumber);
+            if (pp == null) return null;
             var xx = pp.Select(p => p.X).ToArray();
             var yy = pp.Select(p => p.Y).ToArray();
             double xMin = xx.Min();
             double interval = (xx.Max() - xMin) / (pointNumber - 1);
-            FeatPoint retPoint = new FeatPoint(0, 0);
+            FeatPoint retPoint = new FeatPoint(0, double.MinValue);
             for (int i = 0; i < pointNumber; i++)
             {
                 var x = interval * i + xMin;
@@ -185,7 +186,7 @@ namespace Elnotra.Common
         public static FeatPointList GetFitPoints(CurveExpressStartLine express, double xMin, double xMax, int pointNumber)
         {
             if (express == null) return null;
-            if (pointNumber < 1) pointNumber = 12;
+            if (pointNumber < 2) pointNumber = 12;
             if (pointNumber > 10000) pointNumber = 10000;
 
             FeatPointList pointInfo0 = new FeatPointList();

@@ -1310,7 +1310,7 @@ namespace Elnotra.Model
 
                 if (firstCoefficientIndex == 0 || firstCoefficientIndex == 1)
                 {
-                    strValue = " - " + (firstCoefficientSign * -1).ToString("0.00");
+                    strValue = " - " + (firstCoefficient * -1).ToString("0.00");
                 }
             }
 

@@ -386,7 +386,7 @@ namespace Elnotra.Model
                 if (pointInfoNPSH.Count == 3)
                 {
                     List<FeatPoint> pointList = MelvetiaFeatCurveHelper.ToFivePoints(pointInfoNPSH);
-                    return new CurveExpressStartLine(pointList);
+                    return new CurveExpressStartLine(pointList, fitType);
                 }
                 return new CurveExpressStartLine(pointInfoNPSH, fitType);
             }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 
@@ -31,13 +32,13 @@ namespace Elnotra.Model
             string[] strParameters = strStore.Split(new char[] { ',' });
             for (int i = 0; i + 1 < strParameters.Length; i += 2)
             {
-                Add(new FeatPoint(Convert.ToDouble(strParameters[i]), Convert.ToDouble(strParameters[i + 1])));
+                Add(new FeatPoint(Convert.ToDouble(strParameters[i], CultureInfo.InvariantCulture), Convert.ToDouble(strParameters[i + 1], CultureInfo.InvariantCulture)));
             }
         }
 
         public string ToDsString()
         {
-            return String.Join(",", this.Select(p => p.X + "," + p.Y));
+            return String.Join(",", this.Select(p => p.X.ToString(CultureInfo.InvariantCulture) + "," + p.Y.ToString(CultureInfo.InvariantCulture)));
         }
 
         /// <summary>

@@ -41,6 +41,7 @@ namespace Elnotra.Model
             {
                 _curveExpressNPSHmin = rhs._curveExpressNPSHmin.Clone();
             }
+            Type = rhs.Type;
             Name = rhs.Name;
         }
 
@@ -69,6 +70,8 @@ namespace Elnotra.Model
         /// </summary>
         public void Reset(SubSimuCurveParaGrp rhs)
         {
+            _curveExpressQH = _curveExpressQE = _curveExpressQP = null;
+            _curveExpressNPSH = _curveExpressNPSHmin = null;
             if (rhs.CurveExpressQH != null)
             {
                 _curveExpressQH = rhs.CurveExpressQH.Clone();
@@ -152,7 +155,7 @@ namespace Elnotra.Model
                     pointInfoQE.Add(new FeatPoint(point.Q, point.E));
                 }
 
-                if (point.E >= 0)
+                if (point.P >= 0)
                 {
                     pointInfoQP.Add(new FeatPoint(point.Q, point.P));
                 }

@@ -61,7 +61,11 @@ namespace Elnotra.Model
         {
             this.DispTension = rhs.DispTension;
             this.IsClosed = rhs.IsClosed;
-            this.PointInfo = rhs.PointInfo.Clone();
+            this.isNull = rhs.isNull;
+            if (rhs.PointInfo != null)
+            {
+                this.PointInfo = rhs.PointInfo.Clone();
+            }
         }
 
         public ThroughCurve Clone()

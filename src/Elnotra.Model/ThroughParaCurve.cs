@@ -59,7 +59,11 @@ namespace Elnotra.Model
             this.DispTension = rhs.DispTension;
             this.IsClosed = rhs.IsClosed;
             this.CurvePara = rhs.CurvePara;
-            this.PointInfo = rhs.PointInfo.Clone();
+            this.isNull = rhs.isNull;
+            if (rhs.PointInfo != null)
+            {
+                this.PointInfo = rhs.PointInfo.Clone();
+            }
         }
 
         public ThroughParaCurve(double para, List<FeatPoint> curveInfo, bool isClosed = false, float tension = 0.5f)

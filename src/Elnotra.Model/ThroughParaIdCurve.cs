@@ -40,7 +40,7 @@ namespace Elnotra.Model
 
         public new ThroughParaIdCurve Clone()
         {
-            return new ThroughParaIdCurve(this);
+            return new ThroughParaIdCurve(this) { GID = GID, DispName = DispName };
         }
         object ICloneable.Clone()
         {

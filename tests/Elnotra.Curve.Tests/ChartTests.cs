@@ -509,8 +509,8 @@ namespace Elnotra.Curve.Tests
             Assert.Equal(50.7, through.GetInterPointY(60).Single(), 9);
             var id = new ThroughParaIdCurve(curve) { DispName = "η65" };
             Assert.Equal("η65", id.ToString());
-            Assert.Equal(65.0.ToString("N1"), id.Clone().ToString());
-            Assert.NotEqual(id.GID, id.Clone().GID);
+            Assert.Equal("η65", id.Clone().ToString());
+            Assert.Equal(id.GID, id.Clone().GID);
         }
 
         [Fact]
