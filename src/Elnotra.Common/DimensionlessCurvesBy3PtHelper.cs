@@ -151,7 +151,7 @@ namespace Elnotra.Common
                 tmpPointList = AmendCurveHelper.ByTwoPointY1(tmpList, minPt, fixPt, maxPt);
                 double dateMinY = FitCurveHelper.GetFitPointY(tmpPointList, minPt.X) - minPt.Y;
                 double dateMaxY = FitCurveHelper.GetFitPointY(tmpPointList, maxPt.X) - maxPt.Y;
-                if (dateMinY < Math.Abs(minDis) && dateMaxY < Math.Abs(minDis))
+                if (Math.Abs(dateMinY) < Math.Abs(minDis) && Math.Abs(dateMaxY) < Math.Abs(minDis))
                 {
                     break;
                 }

@@ -177,9 +177,9 @@ namespace Elnotra.Common
 
                 double featx0 = pointsQP[0].X;
                 double featy0 = LineHelper.GetYbyX(positionsQP[1].X, positionsQP[1].Y, positionsQP[2].X, positionsQP[2].Y, 0);
-                if (featy0 > pointsQP[1].Y * 0.98)
+                if (featy0 > positionsQP[1].Y * 0.98)
                 {
-                    featy0 = pointsQP[1].Y * 0.98;
+                    featy0 = positionsQP[1].Y * 0.98;
                 }
                 positionsQP[0] = new FeatPoint(featx0, featy0);
 

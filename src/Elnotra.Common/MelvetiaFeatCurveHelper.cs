@@ -74,7 +74,7 @@ namespace Elnotra.Common
             {
                 pointsE[0] = new FeatPoint(0, 0);
                 FeatPointList ptsFitQE = FitCurveHelper.GetFitPoints(pointsE, CurveFitTypeQE, pointsE.Count());
-                return AmendCurveHelper.ByZeroPointY(ptsFitQE, pointsE[3].X, 0, CurveFitTypeQE);
+                return AmendCurveHelper.ByZeroPointY(ptsFitQE, pointsE[Math.Min(3, pointsE.Count - 1)].X, 0, CurveFitTypeQE);
             }
             else
             {
@@ -188,7 +188,7 @@ namespace Elnotra.Common
             {
                 pointsE[0] = new FeatPoint(0, 0);
                 FeatPointList ptsFitQE = FitCurveHelper.GetFitPoints(pointsE, CurveFitTypeQE, pointsE.Count());
-                pointsE = AmendCurveHelper.ByZeroPointY(ptsFitQE, pointsE[3].X, 0, CurveFitTypeQE);
+                pointsE = AmendCurveHelper.ByZeroPointY(ptsFitQE, pointsE[Math.Min(3, pointsE.Count - 1)].X, 0, CurveFitTypeQE);
                 return pointsE;
             }
             else
@@ -528,7 +528,7 @@ namespace Elnotra.Common
 
             CurveExpress expressQH = new CurveExpress(pointQH, CurveFitTypeQH);
             CurveExpress expressQE = new CurveExpress(pointQE, CurveFitTypeQE);
-            CurveExpress expressP = CalculateP_RefZero(CurveFitTypeQE, expressQH, expressQE, midu, ref_zero_power, isFromZero,false);
+            CurveExpress expressP = CalculateP_RefZero(CurveFitTypeQP, expressQH, expressQE, midu, ref_zero_power, isFromZero,false);
             return FitCurveHelper.GetFitPoints(expressP, pointQE.Count());
         }
         public static FeatPointList CalculateP_RefZero(List<FeatPoint> pointQH, List<FeatPoint> pointQE, double midu, double ref_zero_power, bool isFromZero)

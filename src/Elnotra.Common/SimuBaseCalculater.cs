@@ -265,7 +265,7 @@ namespace Elnotra.Common
                 if (subSimuCuveList[i].CurveExpressQH == null) { continue; }
                 FeatPoint sectPoint2 = GetSectPoint(subSimuCuveList[i].CurveExpressQH, simularPoint);
                 double maxLen2 = sectPoint2.X * sectPoint2.X + sectPoint2.Y * sectPoint2.Y;
-                if (Math.Abs(maxLen2 - len) < 0.000001) { return originValue; }
+                if (Math.Abs(maxLen2 - len) < 0.000001) { return subSimuCuveList[i].CurvePara; }
                 if (len > maxLen2)
                 {
                     if (i == 0)
@@ -301,7 +301,7 @@ namespace Elnotra.Common
                         if (CrossPoint != null)
                         {
                             bool crosiDesign2 = subSimuCuveList[i].CurveExpressQH.IsCrossDesign(simularPoint, CrossPoint);
-                            bool crosiDesign1 = subSimuCuveList[i - 1].CurveExpressQH.IsCrossDesign(simularPoint, CrossPoint);
+                            bool crosiDesign1 = subSimuCuveList[i - 1].CurveExpressQH != null && subSimuCuveList[i - 1].CurveExpressQH.IsCrossDesign(simularPoint, CrossPoint);
                             if (crosiDesign2 && !crosiDesign1)
                             {
                                 return subSimuCuveList[i].CurvePara;

@@ -22,7 +22,7 @@ namespace Elnotra.Common
         public static MelvetiaCurveGroupExpress Water2NianDu(double RatedQ, double RatedH, double Viscosity, double Density, MelvetiaCurveGroupExpress WaterCurveGrp, FeatPoint forceViscoPt, int pumpStageNumber, bool IsSxp)
         {
             MelvetiaCurveGroupExpress curveGrp = Water2NianDu(RatedQ, RatedH, Viscosity, Density, WaterCurveGrp, pumpStageNumber, IsSxp);
-            if (forceViscoPt == null)
+            if (forceViscoPt == null || curveGrp == null)
                 return curveGrp;
 
             var qhCurve = AmendCurveHelper.ByOnePointY1(curveGrp.CurveExpressQH, forceViscoPt, 100);
@@ -49,7 +49,7 @@ namespace Elnotra.Common
         public static MelvetiaCurveGroupExpress Water2NianDu(double RatedQ, double RatedH, double Viscosity, double Density, MelvetiaCurveGroupExpress WaterCurveGrp, FeatPoint forceViscoPt, int pumpStageNumber, bool IsSxp, out ViscosityCorrectCoeff visCorCoeff)
         {
             MelvetiaCurveGroupExpress curveGrp = Water2NianDu(RatedQ, RatedH, Viscosity, Density, WaterCurveGrp, pumpStageNumber, IsSxp, out visCorCoeff);
-            if (forceViscoPt == null)
+            if (forceViscoPt == null || curveGrp == null)
                 return curveGrp;
 
             var qhCurve = AmendCurveHelper.ByOnePointY1(curveGrp.CurveExpressQH, forceViscoPt, 100);
@@ -139,7 +139,7 @@ namespace Elnotra.Common
             double vis_q, vis_h, vis_e, vis_p;
 
             int dataNum = 20;
-            double step = ratedQ / dataNum;
+            double step = (ratedQ - qmin) / dataNum;
             for (int j = 0; j <= dataNum; j++)
             {
                 q = step * j + qmin;

@@ -23,7 +23,7 @@ namespace Elnotra.Common
         public static MelvetiaCurveGroupExpress Water2NianDu(double RatedQ, double RatedH, double Viscosity, double Density, MelvetiaCurveGroupExpress WaterCurveGrp, FeatPoint forceViscoPt, int pumpStageNumber, bool IsSxp)
         {
             MelvetiaCurveGroupExpress curveGrp = Water2NianDu(RatedQ, RatedH, Viscosity, Density, WaterCurveGrp, pumpStageNumber, IsSxp);
-            if (forceViscoPt == null)
+            if (forceViscoPt == null || curveGrp == null)
                 return curveGrp;
 
             var fitQh = FitCurveHelper.GetFitPoints(curveGrp.CurveExpressQH, 50);

@@ -10,7 +10,7 @@ namespace Elnotra.Common
         public override MelvetiaCurveGroupExpress Water2NianDu(double RatedQ, double RatedH, double Viscosity, double Density, double Speed, MelvetiaCurveGroupExpress WaterCurveGrp, FeatPoint forceViscoPt, int PumpStageNumber, bool IsSxp)
         {
             MelvetiaCurveGroupExpress result0 = Water2NianDu(RatedQ, RatedH, Viscosity, Density, Speed, WaterCurveGrp, PumpStageNumber, IsSxp);
-            if (forceViscoPt == null)
+            if (forceViscoPt == null || result0 == null)
             {
                 return result0;
             }
@@ -32,7 +32,7 @@ namespace Elnotra.Common
         public override MelvetiaCurveGroupExpress Water2NianDu(double RatedQ, double RatedH, double Viscosity, double Density, double Speed, MelvetiaCurveGroupExpress WaterCurveGrp, FeatPoint forceViscoPt, int pumpStageNumber, bool IsSxp, out ViscosityCorrectCoeff visCorCoeff)
         {
             MelvetiaCurveGroupExpress result0 = Water2NianDu(RatedQ, RatedH, Viscosity, Density, Speed, WaterCurveGrp, pumpStageNumber, IsSxp, out visCorCoeff);
-            if (forceViscoPt == null)
+            if (forceViscoPt == null || result0 == null)
             {
                 return result0;
             }

@@ -31,7 +31,7 @@ namespace Elnotra.Common
         {
             MelvetiaCurveGroupExpress lcge = Water2NianDu(RatedQ, RatedH,
                 Viscosity, Density, Speed, WaterCurveGrp, pumpStageNumber, IsSxp);
-            if (forceViscoPt == null)
+            if (forceViscoPt == null || lcge == null)
             {
                 return lcge;
             }
@@ -69,7 +69,7 @@ namespace Elnotra.Common
         {
             MelvetiaCurveGroupExpress lcge = Water2NianDu(RatedQ, RatedH,
                 Viscosity, Density, Speed, WaterCurveGrp, pumpStageNumber, IsSxp, out visCorCoeff);
-            if (forceViscoPt == null)
+            if (forceViscoPt == null || lcge == null)
             {
                 return lcge;
             }
