@@ -14,13 +14,13 @@ namespace Elnotra.Common
         public BezierCurveBundle(FeatPointList points, bool isOpen)
         {
             _points = points;
-            _bCurveList = BezierCurveHelper.CreateOpenCurves(points.ToArray());
+            _bCurveList = isOpen ? BezierCurveHelper.CreateOpenCurves(points.ToArray()) : BezierCurveHelper.CreateCloseCurves(points.ToArray());
         }
 
         public BezierCurveBundle(List<FeatPoint> points, bool isOpen)
         {
             _points = new FeatPointList(points);
-            _bCurveList = BezierCurveHelper.CreateOpenCurves(points.ToArray());
+            _bCurveList = isOpen ? BezierCurveHelper.CreateOpenCurves(points.ToArray()) : BezierCurveHelper.CreateCloseCurves(points.ToArray());
         }
 
         public double GetFitPointY(double x)

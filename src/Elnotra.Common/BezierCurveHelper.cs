@@ -177,11 +177,11 @@ namespace Elnotra.Common
             {
                 if (Math.Abs(x - item.Point0.X) < 0.0001)
                 {
-                    sectList.Add(item.Point0);
+                    if (!sectList.Contains(item.Point0)) sectList.Add(item.Point0);
                 }
                 else if (Math.Abs(x - item.Point3.X) < 0.0001)
                 {
-                    sectList.Add(item.Point3);
+                    if (!sectList.Contains(item.Point3)) sectList.Add(item.Point3);
                 }
                 else if ((x <= item.Point0.X && x >= item.Point3.X) || (x >= item.Point0.X && x <= item.Point3.X))
                 {
@@ -304,11 +304,11 @@ namespace Elnotra.Common
             {
                 if (Math.Abs(y - item.Point0.Y) < 0.0001)
                 {
-                    sectList.Add(item.Point0);
+                    if (!sectList.Contains(item.Point0)) sectList.Add(item.Point0);
                 }
                 else if (Math.Abs(y - item.Point3.Y) < 0.0001)
                 {
-                    sectList.Add(item.Point3);
+                    if (!sectList.Contains(item.Point3)) sectList.Add(item.Point3);
                 }
                 else if ((y <= item.Point0.Y && y >= item.Point3.Y) || (y >= item.Point0.Y && y <= item.Point3.Y))
                 {

@@ -754,6 +754,10 @@ namespace Elnotra.Common
                 {
                     curveE = CalcEqualParaCurveE2(boundary, curveGroupMax, curveGroupMin, largePoints, equalCurveListE_large.CurvePara, smallPoints, equalCurveListE_small.CurvePara, cur);
                 }
+                if (curveE == null)
+                {
+                    continue;
+                }
                 if (realEqualCurve == null)//取第一个效率曲线
                 {
                     realEqualCurve = curveE;

@@ -224,6 +224,7 @@ namespace Elnotra.Common
                 }
             }
 
+            gp.Dispose();
             return img;
         }
 
@@ -267,6 +268,7 @@ namespace Elnotra.Common
 
                     gp.DrawLine(pen, leftPoint, tmpPoint);
                     gp.DrawLine(pen, downPoint, tmpPoint);
+                    gp.Dispose();
                 }
             }
             else
@@ -285,6 +287,7 @@ namespace Elnotra.Common
 
                     gp.DrawLine(pen, leftPoint, rightPoint);
                     gp.DrawLine(pen, downPoint, upPoint);
+                    gp.Dispose();
                 }
             }
             return true;
@@ -341,6 +344,7 @@ namespace Elnotra.Common
 
                     gp.DrawLine(pen, leftPoint, tmpPoint);
                     gp.DrawLine(pen, downPoint, tmpPoint);
+                    gp.Dispose();
                 }
             }
             else
@@ -366,6 +370,7 @@ namespace Elnotra.Common
                     Graphics gp = Graphics.FromImage(image);
                     gp.DrawLine(pen, tmpPoint, leftPoint);
                     gp.DrawLine(pen, downPoint, upPoint);
+                    gp.Dispose();
                 }
             }
             return true;
@@ -487,6 +492,7 @@ namespace Elnotra.Common
                 }
             }
 
+            gp.Dispose();
             return img;
 
         }

@@ -1190,11 +1190,11 @@ namespace Elnotra.Common
                         {
                             if (calcPoint.Y > _middlePt.Y)
                             {
-                                preParaCurve = _upEtaCurves.Last();
+                                preParaCurve = _upEtaCurves != null && _upEtaCurves.Count > 0 ? _upEtaCurves.Last() : _cEtaCurves.Last();
                             }
                             else
                             {
-                                preParaCurve = _cEtaCurves.Last();
+                                preParaCurve = _downEtaCurves != null && _downEtaCurves.Count > 0 ? _downEtaCurves.Last() : _cEtaCurves.Last();
                             }
                         }
                         wrkE = CalcEta_InMaxCSharp(calcPoint, minEatCurve, preParaCurve);
@@ -2636,11 +2636,11 @@ namespace Elnotra.Common
                         {
                             if (calcPoint.Y > _middlePt.Y)
                             {
-                                preParaCurve = _upEtaCurves.Last();
+                                preParaCurve = _upEtaCurves != null && _upEtaCurves.Count > 0 ? _upEtaCurves.Last() : _cEtaCurves.Last();
                             }
                             else
                             {
-                                preParaCurve = _cEtaCurves.Last();
+                                preParaCurve = _downEtaCurves != null && _downEtaCurves.Count > 0 ? _downEtaCurves.Last() : _cEtaCurves.Last();
                             }
                         }
 

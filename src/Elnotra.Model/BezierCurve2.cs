@@ -139,8 +139,9 @@ namespace Elnotra.Model
             double distance = double.MaxValue;
 
             //注意uu的范围0～ 1
-            for (double i = 0; i <= 1; i += 0.01)
+            for (int n = 0; n <= 100; n++)
             {
+                double i = n * 0.01;
                 double x1 = (GetX(i) - minX) * Wr - x0;
                 double y1 = (GetY(i) - minY) * Hr - y0;
 

@@ -70,8 +70,9 @@ namespace Elnotra.Model
             double tmpMinDis = Double.MaxValue;
 
             //---U for from 0 -> 1
-            for (double uu = 0; uu <= 1; uu += 0.01)
+            for (int n = 0; n <= 100; n++)
             {
+                double uu = n * 0.01;
                 double dx2 = (GetX(uu) - minX) * x_change - refX_2;
                 double dy2 = (GetY(uu) - minY) * y_change - refY_2;
 

@@ -72,16 +72,14 @@ namespace Elnotra.Model
             }
             ID = rhs.ID;
             CurveName = rhs.CurveName;
-            if (rhs.TopCurvePoints == null)
+            if (rhs.TopCurvePoints != null)
             {
-                return;
+                TopCurvePoints = rhs.TopCurvePoints.Clone();
             }
-            TopCurvePoints = rhs.TopCurvePoints.Clone();
-            if (rhs.BottomCurvePoints == null)
+            if (rhs.BottomCurvePoints != null)
             {
-                return;
+                BottomCurvePoints = rhs.BottomCurvePoints.Clone();
             }
-            BottomCurvePoints = rhs.BottomCurvePoints.Clone();
             if (rhs.LeftCurvePoints != null)
             {
                 LeftCurvePoints = rhs.LeftCurvePoints.Clone();
@@ -196,8 +194,14 @@ namespace Elnotra.Model
         {
             this.ID = (rhs).ID;
             this.CurveName = (rhs).CurveName;
-            this.TopCurvePoints = (rhs).TopCurvePoints.Clone();
-            this.BottomCurvePoints = (rhs).BottomCurvePoints.Clone();
+            if ((rhs).TopCurvePoints != null)
+            {
+                this.TopCurvePoints = (rhs).TopCurvePoints.Clone();
+            }
+            if ((rhs).BottomCurvePoints != null)
+            {
+                this.BottomCurvePoints = (rhs).BottomCurvePoints.Clone();
+            }
             if ((rhs).LeftCurvePoints != null)
             {
                 LeftCurvePoints = (rhs).LeftCurvePoints.Clone();

@@ -170,7 +170,7 @@ namespace Elnotra.Model
                 {
                     double y1 = left.TopCurvePoints.Last().Y;
                     double y2 = right.TopCurvePoints.Last().Y;
-                    if (Math.Abs(y1 - y2) < 0.001) return 1;
+                    if (Math.Abs(y1 - y2) < 0.001) return 0;
                     else if (y1 > y2) return 1;
                     else return -1;
 
@@ -199,7 +199,7 @@ namespace Elnotra.Model
                 {
                     double y1 = left.BottomCurvePoints.First().Y;
                     double y2 = right.BottomCurvePoints.First().Y;
-                    if (Math.Abs(y1 - y2) < 0.001) return 1;
+                    if (Math.Abs(y1 - y2) < 0.001) return 0;
                     else if (y1 > y2) return 1;
                     else return -1;
 

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 
 using Elnotra.Common;
@@ -78,13 +79,13 @@ namespace Elnotra.Model
             ID = Convert.ToInt64(allValues[0]);
             SpectrumType = Convert.ToInt32(allValues[1]);
             CalculateType = Convert.ToInt32(allValues[2]);
-            RangeMinQ = Convert.ToDouble(allValues[3]);
-            RangeMaxQ = Convert.ToDouble(allValues[4]);
-            ChangeMin = Convert.ToDouble(allValues[5]);
+            RangeMinQ = Convert.ToDouble(allValues[3], CultureInfo.InvariantCulture);
+            RangeMaxQ = Convert.ToDouble(allValues[4], CultureInfo.InvariantCulture);
+            ChangeMin = Convert.ToDouble(allValues[5], CultureInfo.InvariantCulture);
 
             if (Count == 7)
             {
-                double dMax = Convert.ToDouble(allValues[6]);
+                double dMax = Convert.ToDouble(allValues[6], CultureInfo.InvariantCulture);
                 if (dMax > ChangeMin)
                 {
                     ChangeMax = dMax;
@@ -108,7 +109,7 @@ namespace Elnotra.Model
                 return;
             }
 
-            IsEmpty = false;
+            IsEmpty = rhs.IsEmpty;
 
             ID = rhs.ID;
             SpectrumType = rhs.SpectrumType;
@@ -127,6 +128,7 @@ namespace Elnotra.Model
         {
             return new MelvetiaSpectrumParas()
             {
+                IsEmpty = IsEmpty,
                 ID = ID,
                 SpectrumType = SpectrumType,
                 CalculateType = CalculateType,
@@ -146,15 +148,15 @@ namespace Elnotra.Model
             {
                 return string.Join(",", new string[] {
                     ID.ToString(),SpectrumType.ToString() , CalculateType.ToString(),
-                    RangeMinQ.ToString(), RangeMaxQ.ToString(),
-                    ChangeMin.ToString() ,ChangeMax.ToString() });
+                    RangeMinQ.ToString(CultureInfo.InvariantCulture), RangeMaxQ.ToString(CultureInfo.InvariantCulture),
+                    ChangeMin.ToString(CultureInfo.InvariantCulture) ,ChangeMax.Value.ToString(CultureInfo.InvariantCulture) });
             }
             else
             {
                 return string.Join(",", new string[] {
                     ID.ToString(),SpectrumType.ToString() , CalculateType.ToString(),
-                    RangeMinQ.ToString(), RangeMaxQ.ToString(),
-                    ChangeMin.ToString() , "-1"});
+                    RangeMinQ.ToString(CultureInfo.InvariantCulture), RangeMaxQ.ToString(CultureInfo.InvariantCulture),
+                    ChangeMin.ToString(CultureInfo.InvariantCulture) , "-1"});
             }
         }
 

@@ -290,7 +290,7 @@ namespace Elnotra.Model
                     var right_Y = right.BasePoints.Last().Y;
                     if (Math.Abs(left_Y - right_Y) < 0.001)
                     {
-                        return 1;
+                        return 0;
                     }
                     if (left_Y > right_Y)
                     {
@@ -339,7 +339,7 @@ namespace Elnotra.Model
                     var right_Y = right.SimularPoints.First().Y;
                     if (Math.Abs(left_Y - right_Y) < 0.001)
                     {
-                        return 1;
+                        return 0;
                     }
                     if (left_Y > right_Y)
                     {
